@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+//Extends the standard Image component to create your own instance of the material used when
+//applying the UI shader to the sprite, so editing it will not create a new material
+public class CustomMaterialImage : Image {
+    private Material _customMaterial;
+
+    public Material CustomMaterial { get { return _customMaterial; } }
+
+    public override Material GetModifiedMaterial(Material baseMaterial) {
+        _customMaterial = new Material(baseMaterial);
+        base.GetModifiedMaterial(baseMaterial).CopyPropertiesFromMaterial(_customMaterial);
+        return _customMaterial;
+    }
+}

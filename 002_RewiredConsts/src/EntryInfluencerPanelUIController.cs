@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class EntryInfluencerPanelUIController : MonoBehaviour
+{
+    /// <summary>
+    /// Called with no argument, this hides the panel, since display defaults to false.
+    /// </summary>
+    public void Display(bool display = false)
+    {
+        gameObject.SetActive(display);
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+public class IInGameElementSelectableEventArgs : EventArgs
+{
+    public IInGameElementSelectable Value;
+
+    public IInGameElementSelectableEventArgs(IInGameElementSelectable i)
+    {
+        Value = i;
+    }
+}
+
+public class IInGameBrowserElementSelectableEventArgs : EventArgs
+{
+    public IInGameBrowserElementSelectable Selectable;
+
+    public IInGameBrowserElementSelectableEventArgs(IInGameBrowserElementSelectable selectable)
+    {
+        Selectable = selectable;
+    }
+}

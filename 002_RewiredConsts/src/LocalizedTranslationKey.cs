@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class LocalizedTranslationKey
+{
+    [SerializeField]
+    private string _key;
+
+    public string Key => _key;
+}

@@ -1,0 +1,68 @@
+using Rewired;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+class SelectedMapEntrySelectionVisualizer : MonoBehaviour, ISelectHandler, IDeselectHandler, IMoveHandler
+{
+    [SerializeField]
+        private GameObject _visualizerPrefab;
+
+    private GameObject _visualizer;
+    private SelectedMapEntryPanelUIController _selectedMapEntryController;
+
+    /// <summary>
+    /// Awake this instance.
+    /// </summary>
+    void Awake()
+    {
+        _selectedMapEntryController = GetComponentInParent<SelectedMapEntryPanelUIController>();
+    }
+
+    #region implemented abstract members of IDeselectHandler
+
+    /// <summary>
+    /// Raises the deselect event.
+    /// </summary>
+    /// <param name="eventData">Event data.</param>
+    public void OnDeselect(BaseEventData eventData)
+    {
+        if(_visualizer != null)
+            _visualizer.SetActive(false);
+    }
+
+    #endregion
+
+    #region implemented abstract members of IMoveHandler
+
+    /// <summary>
+    /// Raises the move event.
+    /// </summary>
+    /// <param name="eventData">Event data.</param>
+    public void OnMove(AxisEventData eventData)
+    {
+        if(eventData.moveDir == MoveDirection.Left || eventData.moveDir == MoveDirection.Right)
+        {
+            _selectedMapEntryController.RaiseOnMoveHandlingEvent(eventData);
+        }
+    }
+
+    #endregion
+
+    #region implemented abstract members of ISelectHandler
+
+    /// <summary>
+    /// Raises the select event.
+    /// </summary>
+    /// <param name="eventData">Event data.</param>
+    public void OnSelect(BaseEventData eventData)
+    {
+        // Must be joystick or keyboard selection
+        if(InputControlsHelper.GetControllerType() == ControllerType.Joystick || InputControlsHelper.GetControllerType() == ControllerType.Keyboard)
+        {
+            if(_visualizer==null) _visualizer = Instantiate(_visualizerPrefab, transform.parent.position, Quaternion.identity, transform.parent);
+            _visualizer.SetActive(true);
+        }
+    }
+
+    #endregion
+}

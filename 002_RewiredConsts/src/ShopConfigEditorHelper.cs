@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ShopConfigEditorHelper : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ShopDetailPopupUIController : MonoBehaviour
+{   
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+    }
+}

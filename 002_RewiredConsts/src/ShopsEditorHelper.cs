@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ShopsEditorHelper : MonoBehaviour
+{
+    void Start()
+    {
+
+    }
+}

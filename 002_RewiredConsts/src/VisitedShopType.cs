@@ -1,0 +1,5 @@
+public class VisitedShopType
+{
+    public ShopTypeEnum ShopType;
+    public int ShopLevel;
+}

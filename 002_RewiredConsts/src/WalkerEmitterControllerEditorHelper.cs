@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[RequireComponent(typeof(WalkerEmitterController))]
+public class WalkerEmitterControllerEditorHelper : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+    }
+}
