@@ -19,3 +19,8 @@ public class IInGameBrowserElementSelectableEventArgs : EventArgs
         Selectable = selectable;
     }
 }
+
+public interface IInGameBrowserElementSelectable
+{
+    void DisplaySelectionVisualizer(bool selected = true);
+}

@@ -1,0 +1,5 @@
+public enum AchievementEnum
+{
+    NONE,
+    WatchedCreditsTillTheEnd
+}

@@ -1,0 +1,6 @@
+public enum AwaitingActionTypeEnum
+{
+    Buy,
+    Upgrade,
+    Exchange
+}

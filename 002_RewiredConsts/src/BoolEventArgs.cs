@@ -1,0 +1,11 @@
+using System;
+
+public class BoolEventArgs : EventArgs
+{
+    public bool Value;
+
+    public BoolEventArgs(bool b)
+    {
+        Value = b;
+    }
+}

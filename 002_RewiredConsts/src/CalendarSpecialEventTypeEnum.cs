@@ -1,0 +1,5 @@
+public enum CalendarSpecialEventTypeEnum
+{
+    Default,
+    Halloween
+}

@@ -1,0 +1,6 @@
+public enum CapsuleToggleType
+{
+    Revenue,
+    Refused,
+    Occupancy
+}

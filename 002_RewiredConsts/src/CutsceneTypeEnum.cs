@@ -1,0 +1,5 @@
+public enum CutsceneTypeEnum
+{
+    Win,
+    Lost
+}

@@ -1,0 +1,4 @@
+public enum EmitterTypeEnum
+{
+    Unknown = -1
+}

@@ -1,0 +1,7 @@
+public enum GameControllersNavigationModeEnum
+{
+    None,
+    Default,
+    InGameElements,
+    PauseMenu
+}

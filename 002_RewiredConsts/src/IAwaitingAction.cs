@@ -1,0 +1,8 @@
+public interface IAwaitingAction
+{
+    AwaitingActionTypeEnum ActionType { get; }
+
+    int Cost { get; }
+
+    ShopTypeEnum ShopType { get; }
+}

@@ -1,0 +1,4 @@
+public interface IInGameBrowserActionButton
+{
+    InGameBrowserActionTypeEnum ActionType { get; }
+}

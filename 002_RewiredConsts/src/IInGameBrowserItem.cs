@@ -1,0 +1,6 @@
+public interface IInGameBrowserItem
+{
+    InGameElementTypeEnum ElementType { get; }
+
+    int Index { get; }
+}

@@ -1,0 +1,4 @@
+public interface IMapAnimatedSequenceController
+{
+    void StartAnimatedSequence();
+}

@@ -1,0 +1,9 @@
+public enum InGameBrowserActionTypeEnum
+{
+    BuyShop,
+    UpgradeShop,
+    ExchangeShop,
+    BuyInfluencer,
+    DestroyInfluencer,
+    ExchangeInfluencer
+}

@@ -1,0 +1,6 @@
+public enum InGameElementSelectableType
+{
+    Shop,
+    Influencer,
+    WalkerEmitter
+}

@@ -1,0 +1,5 @@
+public enum InGameElementTypeEnum
+{
+    Shop,
+    Influencer
+}

@@ -1,0 +1,7 @@
+public enum InfluencerTypeEnum
+{
+    None,
+    Credit,
+    Sales,
+    Brainwash
+}

@@ -1,0 +1,6 @@
+public enum MapChainingEnum
+{
+    None,
+    Normal,
+    Continue
+}

@@ -1,0 +1,6 @@
+public enum MapStateEnum
+{
+    AtNight,
+    AtDay,
+    AtEndDay = AtNight
+}

@@ -1,0 +1,5 @@
+public enum SaveGameFormat
+{
+    Binary,
+    Json
+}

@@ -1,0 +1,7 @@
+public enum WalkerEmitterStateEnum
+{
+    Idle,
+    WaitingForEmission,
+    Emitting,
+    Empty
+}

@@ -1,0 +1,6 @@
+public enum WalkerStateEnum
+{
+    Unknown,
+    Walking,
+    Shopping
+}

@@ -1,0 +1,7 @@
+public enum WindowStateEnum
+{
+    Unavailable,
+    LightOff,
+    LightOn,
+    Robbed
+}

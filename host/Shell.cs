@@ -1,0 +1,99 @@
+// The host's typed commands, in place of mouse, keyboard and screen: wait S, click NAME, show,
+// quit. A wrong command or a missing target prints one line on standard error and the run goes on.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using StandIn;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host {
+    public sealed class Shell {
+        private readonly string _dataDir;
+        private readonly TextWriter _out;
+
+        public Shell(string dataDir, TextWriter output) {
+            _dataDir = dataDir;
+            _out = output;
+        }
+
+        /// <summary>Boots the game: the loading screen, as the player does at launch.</summary>
+        public void Start() {
+            Directory.CreateDirectory(_dataDir);
+            Engine.Reset();
+            Engine.PersistentDataPath = _dataDir;
+            Scenes.RegisterAll();
+            Engine.LoadFirstScene(Scenes.Loading);
+        }
+
+        /// <summary>Runs one command; false once the game has quit.</summary>
+        public bool Execute(string line) {
+            string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) {
+                return !Engine.QuitRequested;
+            }
+            switch (words[0]) {
+                case "wait":
+                    float seconds;
+                    if (words.Length != 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds)) {
+                        Console.Error.WriteLine("wait: expected a number of seconds");
+                        break;
+                    }
+                    Engine.Run(seconds);
+                    break;
+                case "click":
+                    Click(string.Join(" ", words.Skip(1)));
+                    break;
+                case "show":
+                    Show();
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    Console.Error.WriteLine("unknown command: " + words[0]);
+                    break;
+            }
+            return !Engine.QuitRequested;
+        }
+
+        /// <summary>Ends the run as the player does: OnApplicationQuit, then every object is destroyed.</summary>
+        public void Quit() {
+            Engine.Shutdown();
+        }
+
+        private void Click(string name) {
+            Button button = ClickableButtons().FirstOrDefault(b => b.gameObject.name == name);
+            if (button == null) {
+                Console.Error.WriteLine("click: no clickable button named '" + name + "'");
+                return;
+            }
+            button.onClick.Invoke();
+            Engine.Step();
+        }
+
+        private static IEnumerable<Button> ClickableButtons() {
+            return Engine.LiveComponents().OfType<Button>().Where(b => b.isActiveAndEnabled && b.IsInteractable());
+        }
+
+        private void Show() {
+            _out.WriteLine("scenes: " + string.Join(", ", Engine.LoadedScenes().Select(s => s.Name))
+                + " (active: " + (Engine.ActiveScene != null ? Engine.ActiveScene.Name : "none") + ")");
+            foreach (Component c in Engine.LiveComponents()) {
+                string text = null;
+                if (c is TMP_Text tmp && tmp.isActiveAndEnabled) {
+                    text = tmp.text;
+                } else if (c is Text legacy && legacy.isActiveAndEnabled) {
+                    text = legacy.text;
+                }
+                if (!string.IsNullOrWhiteSpace(text)) {
+                    _out.WriteLine("text " + c.gameObject.name + ": " + text.Replace("\n", " "));
+                }
+            }
+            List<string> buttons = ClickableButtons().Select(b => b.gameObject.name).ToList();
+            _out.WriteLine("buttons: " + string.Join(", ", buttons));
+        }
+    }
+}

@@ -1,0 +1,56 @@
+// Stand-in for Unity UI's UnityEngine.UI.ScrollRect, written for this project from the game's
+// calls: the normalized scroll position (setting a new one raises onValueChanged with it) and the
+// velocity, kept as state. Nothing scrolls by itself: velocity only changes when set or stopped.
+using System;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI {
+    public class ScrollRect : UIBehaviour {
+        [Serializable]
+        public class ScrollRectEvent : UnityEvent<Vector2> {
+        }
+
+        // Content at its start: left for horizontal scrolling, top for vertical.
+        private Vector2 _normalizedPosition = new Vector2(0f, 1f);
+        private ScrollRectEvent _onValueChanged = new ScrollRectEvent();
+
+        public ScrollRectEvent onValueChanged {
+            get { return _onValueChanged; }
+            set { _onValueChanged = value; }
+        }
+
+        public Vector2 velocity { get; set; }
+
+        public Vector2 normalizedPosition {
+            get { return _normalizedPosition; }
+            set {
+                if (value == _normalizedPosition) {
+                    return;
+                }
+                _normalizedPosition = value;
+                _onValueChanged.Invoke(value);
+            }
+        }
+
+        public float horizontalNormalizedPosition {
+            get { return _normalizedPosition.x; }
+            set { normalizedPosition = new Vector2(value, _normalizedPosition.y); }
+        }
+
+        public float verticalNormalizedPosition {
+            get { return _normalizedPosition.y; }
+            set { normalizedPosition = new Vector2(_normalizedPosition.x, value); }
+        }
+
+        public virtual void StopMovement() {
+            velocity = Vector2.zero;
+        }
+
+        public virtual void OnBeginDrag(PointerEventData eventData) {
+        }
+
+        public virtual void OnEndDrag(PointerEventData eventData) {
+        }
+    }
+}
