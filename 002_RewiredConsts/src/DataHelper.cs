@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
-using UnityEngine.Networking;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 
@@ -32,7 +31,7 @@ public static class DataHelper {
     public static float EmitterIntervalToPathTrailPositionTime(float interval) {
         return INTERVAL_TO_TRAILTIME_A * interval + INTERVAL_TO_TRAILTIME_B;
     }
-    public static float SetPrecisionToMultipleOf0Dot02(float f) {
+    public static float SetPrecisionToMultipleOf0Dot02(this float f) {
         return (int)Math.Round(f / 0.02f) * 0.02f;
     }
     

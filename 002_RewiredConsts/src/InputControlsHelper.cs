@@ -12,6 +12,66 @@ public static class InputControlsHelper
     /* scare methods + input action id */
 
     /// <summary>
+    /// Input action ids, as the screens name them
+    /// </summary>
+    public static class Action
+    {
+        public const int Play = RewiredConsts.Action.TogglePlay;
+        public const int DisplayObjective = RewiredConsts.Action.Objective;
+        public const int SelectPause = RewiredConsts.Action.SelectPause;
+        public const int DeselectPause = RewiredConsts.Action.CancelPause;
+        public const int SelectLocation = RewiredConsts.Action.SelectLocation;
+        public const int SelectionCancel = RewiredConsts.Action.CancelLocation;
+        public const int NextCapsuleItem = RewiredConsts.Action.SummaryMoveRight;
+        public const int PreviousCapsuleItem = RewiredConsts.Action.SummaryMoveLeft;
+        public const int PanHorizontal = RewiredConsts.Action.PanHorizontal;
+        public const int PanVertical = RewiredConsts.Action.PanVertical;
+        public const int ZoomIn = RewiredConsts.Action.ZoomIn;
+        public const int ZoomOut = RewiredConsts.Action.ZoomOut;
+        public const int ResetCamera = RewiredConsts.Action.ResetCamera;
+        public const int PauseCancel = RewiredConsts.Action.CancelBackResume;
+        public const int PauseQuit = RewiredConsts.Action.CancelBackQuit;
+        public const int PauseManual = RewiredConsts.Action.CancelManual;
+    }
+
+    public static class InputButton
+    {
+        public const int Cancel = RewiredConsts.Action.UICancel;
+        public const int LeftBumper = RewiredConsts.Action.ManualSectionLeft;
+        public const int RightBumper = RewiredConsts.Action.ManualSectionRight;
+    }
+
+    public static class UIButtons
+    {
+        public const int Pause = RewiredConsts.Action.UIMenu;
+    }
+
+    /// <summary>
+    /// Map category ids, as the screens name them
+    /// </summary>
+    public static class Map
+    {
+        public const int Default = RewiredConsts.Category.IG_Default;
+        public const int GameSelection = RewiredConsts.Category.IG_LocationNavigation;
+        public const int Pause = RewiredConsts.Category.IG_PauseMenu;
+    }
+
+    public static class ContextEnum
+    {
+        public const int User_BackPanel = RewiredConsts.Category.IG_UIDefault;
+        public const int User_BackPanelResumable = RewiredConsts.Category.IG_UIBackResumable;
+        public const int User_BackPanelClosable = RewiredConsts.Category.IG_UIBackNotResumable;
+    }
+
+    public static class GameplayMaps
+    {
+        public const int ClassicControls = RewiredConsts.Category.UI;
+    }
+
+    public const int MenuControllerId = RewiredConsts.Category.UI;
+    public const int StandaloneInputModuleId = RewiredConsts.Category.IG_UIManual;
+
+    /// <summary>
     /// Call it in Awake of main script
     /// Sets init data
     /// </summary>
@@ -110,6 +170,14 @@ public static class InputControlsHelper
     public static void SetMapsEnabled(bool state, int categoryId)
     {
         _player.controllers.maps.SetMapsEnabled(state, categoryId);
+    }
+
+    /// <summary>
+    /// Enables/disables "Default" maps in every category
+    /// </summary>
+    public static void SetMapsEnabled(bool state)
+    {
+        SetAllMapsEnabled(state);
     }
 
     /// <summary>

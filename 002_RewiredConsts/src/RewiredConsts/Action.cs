@@ -24,6 +24,11 @@ namespace RewiredConsts
 
         [Rewired.Dev.ActionIdFieldInfo(
             categoryName = "UI", 
+            friendlyName = "AnyPress")]
+        public const int AnyPress = 8;
+
+        [Rewired.Dev.ActionIdFieldInfo(
+            categoryName = "UI", 
             friendlyName = "UIMenu")]
         public const int UIMenu = 9;
 
