@@ -10,6 +10,15 @@ namespace Host {
         public static void RegisterAll() {
             Engine.RegisterScene(Loading, LoadingScene.Build);
             Engine.RegisterScene("GlobalScene", GlobalScene.Build);
+            // Every map scene the code and the data name: one layout serves them all.
+            foreach (string map in new[] { "MAP_TUTO", "MAP_A", "MAP_C", "MAP_MOTM" }) {
+                Engine.RegisterScene(map, () => MapScene.Build(map));
+            }
+            Engine.RegisterScene("Intro", IntroScene.Build);
+            Engine.RegisterScene("LanguageSelectionScene", LanguageSelectionScene.Build);
+            Engine.RegisterScene("Credits", CreditsScene.Build);
+            Engine.RegisterScene("MenuScene", MenuScene.Build);
+            Engine.RegisterScene("MapEntryScene", MapEntryScene.Build);
         }
     }
 }

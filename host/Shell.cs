@@ -1,10 +1,12 @@
-// The host's typed commands, in place of mouse, keyboard and screen: wait S, click NAME, show,
-// quit. A wrong command or a missing target prints one line on standard error and the run goes on.
+// The host's typed commands, in place of mouse, keyboard and screen: wait S, click NAME,
+// press ACTION, tap X Y, show, quit. A wrong command or a missing target prints one line on
+// standard error and the run goes on.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using StandIn;
 using TMPro;
 using UnityEngine;
@@ -47,6 +49,12 @@ namespace Host {
                 case "click":
                     Click(string.Join(" ", words.Skip(1)));
                     break;
+                case "press":
+                    Press(words.Length == 2 ? words[1] : "");
+                    break;
+                case "tap":
+                    Tap(words);
+                    break;
                 case "show":
                     Show();
                     break;
@@ -74,6 +82,17 @@ namespace Host {
             Engine.Step();
         }
 
+        // A Rewired action by its RewiredConsts.Action name: its button down and its axis at 1 for one frame.
+        private void Press(string action) {
+            FieldInfo field = typeof(RewiredConsts.Action).GetField(action, BindingFlags.Public | BindingFlags.Static);
+            if (field == null || !field.IsLiteral) {
+                Console.Error.WriteLine("press: no action named '" + action + "'");
+                return;
+            }
+            ActionFeed.Press((int)field.GetRawConstantValue());
+            Engine.Step();
+        }
+
         private static IEnumerable<Button> ClickableButtons() {
             return Engine.LiveComponents().OfType<Button>().Where(b => b.isActiveAndEnabled && b.IsInteractable());
         }
@@ -94,6 +113,38 @@ namespace Host {
             }
             List<string> buttons = ClickableButtons().Select(b => b.gameObject.name).ToList();
             _out.WriteLine("buttons: " + string.Join(", ", buttons));
+            foreach (Collider2D area in Engine.LiveComponents().OfType<Collider2D>().Where(a => a.isActiveAndEnabled)) {
+                Vector3 p = area.transform.position + Vector3.Scale(area.offset, area.transform.lossyScale);
+                _out.WriteLine(string.Format(CultureInfo.InvariantCulture, "area {0} in {1} at {2:0.##} {3:0.##}",
+                    area.gameObject.name, ParentPath(area.transform), p.x, p.y));
+            }
+        }
+
+        private static string ParentPath(Transform t) {
+            List<string> names = new List<string>();
+            for (Transform p = t.parent; p != null; p = p.parent) {
+                names.Insert(0, p.name);
+            }
+            return names.Count > 0 ? string.Join("/", names) : "(no parent)";
+        }
+
+        // Presses and releases the mouse at a world point of the map, a frame each, through Camera.main.
+        private void Tap(string[] words) {
+            float x, y;
+            if (words.Length != 3 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+                || !float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out y)) {
+                Console.Error.WriteLine("tap: expected a world point X Y");
+                return;
+            }
+            if (Camera.main == null) {
+                Console.Error.WriteLine("tap: no main camera");
+                return;
+            }
+            ActionFeed.UseMouse();
+            MouseFeed.Press(Camera.main.WorldToScreenPoint(new Vector3(x, y, 0f)));
+            Engine.Step();
+            MouseFeed.Release();
+            Engine.Step();
         }
     }
 }

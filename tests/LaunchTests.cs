@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests {
@@ -13,10 +14,10 @@ namespace Game.Tests {
             Assert.True(UserDataManager.IsInitialized);
             Assert.True(File.Exists(run.PathOf("SavedGameSession.bin")));
             Assert.Equal("TUTO01", UserDataManager.GameSession_SelectedMapEntryID);
-            Assert.DoesNotContain("'Intro'", run.Errors);
+            Assert.NotEqual("Intro", SceneManager.GetActiveScene().name);
 
             run.Do("wait 1");
-            Assert.Contains("Scene 'Intro'", run.Errors);
+            Assert.Equal("Intro", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
@@ -27,7 +28,7 @@ namespace Game.Tests {
 
             run.Relaunch("wait 5");
             Assert.True(UserDataManager.IsEntryFirstMilestonedMapCompleted(0));
-            Assert.Contains("Scene 'MenuScene'", run.Errors);
+            Assert.Equal("MenuScene", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
@@ -39,7 +40,7 @@ namespace Game.Tests {
             UserDataManager.StartPlayingANewMap(second.MapID);
 
             run.Relaunch("wait 5");
-            Assert.Contains("Scene '" + second.SceneName + "'", run.Errors);
+            Assert.Equal(second.SceneName, SceneManager.GetActiveScene().name);
             Assert.Equal("E1", UserDataManager.GameSession_SelectedMapEntryID);
             Assert.True(second.MapID.Equals(UserDataManager.GameSession_SelectedMapID));
         }
@@ -54,7 +55,7 @@ namespace Game.Tests {
             run.Relaunch("wait 5");
             Assert.Contains("INVALID GameSession has been reset", run.Output);
             Assert.False(UserDataManager.GameSession_HasQuitWhilePlaying);
-            Assert.Contains("Scene 'MenuScene'", run.Errors);
+            Assert.Equal("MenuScene", SceneManager.GetActiveScene().name);
         }
 
         [Fact]

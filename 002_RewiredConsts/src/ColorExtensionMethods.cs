@@ -24,7 +24,7 @@ public static class ColorExtensionMethods {
         color.a = alpha;
         t.color = color;
     }
-    public static void SetColor(this SpriteRenderer t, Color color, float alpha) {
+    public static void SetColor(this SpriteRenderer t, Color color, float alpha = 0f) {
         color.a = alpha;
         t.color = color;
     }

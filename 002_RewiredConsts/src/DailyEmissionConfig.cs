@@ -1,10 +1,8 @@
 using System;
 
 
-using NaughtyAttributes;
 
 using UnityEngine;
-using static DailyEmissionWalkers;
 
 [Serializable]
 public class DailyEmissionConfig

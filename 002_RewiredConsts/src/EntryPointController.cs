@@ -1,5 +1,4 @@
 using DG.Tweening;
-using GameScreen;
 using UnityEngine;
 
 [ExecuteInEditMode]

@@ -514,7 +514,7 @@ public class GameController : MonoBehaviour
             }
         }
 
-        if (MapConfig.Achievement != AchievementsIdEnum.None)
+        if (MapConfig.Achievement != AchievementEnum.NONE)
         {
             PersistenceManager.AchievementManager.CompleteAchievement(MapConfig.Achievement);
         }

@@ -53,7 +53,7 @@ public class SolucePageUIController : MonoBehaviour
 		MapConfigSO mapConfig = ScriptableObjectsManager.MapEntryConfigLibrary.GetMapConfigFromEntryAndMapIDs(
 			UserDataManager.GameSession_SelectedMapEntryID,
 			UserDataManager.GameSession_SelectedMapID,
-			isEditorMap: true);
+			searchInMapOfTheMoment: true);
         if (mapConfig != null && mapConfig.SolucePrefab != null)
         {
             GameObject SoluceInst = Instantiate(mapConfig.SolucePrefab, _solucePlaceHolder.transform.position, Quaternion.identity, _solucePlaceHolder.transform);

@@ -2,7 +2,7 @@ using UnityEngine;
 using TMPro;
 using Rewired;
 
-public class UpgradeShopDetailPopupUIController : MonoBehaviour, IInGameBrowserDetailPopup
+public class UpgradeShopDetailPopupUIController : MonoBehaviour, IInGameBrowserDetailPopup, IInGameBrowserElementSelectable
 {
     [SerializeField] SpriteRenderer _shopIcon;
 	[SerializeField] SpriteRenderer _shopLevelIcon;

@@ -22,6 +22,7 @@ namespace Host {
             assets.Settings = CreateSettings();
             assets.MapEntryConfigLibrary = CreateMapEntryLibrary();
             assets.PrefabLibrary = Build.Asset<PrefabLibrarySO>("PrefabLibrarySO");
+            Prefabs.Fill(assets.PrefabLibrary);
             assets.SpriteLibrary = Build.Asset<SpriteLibrarySO>("SpriteLibrarySO");
             assets.Audio = CreateAudio();
             assets.CutsceneLibrary = Build.Asset<CutsceneLibrarySO>("CutsceneLibrarySO");
@@ -58,6 +59,7 @@ namespace Host {
             MapConfigSO first = Map("A", MilestoneEnum.None, "MAP_A", new long[] { 40, 100, 180 }, 20, MapChainingEnum.Continue);
             MapConfigSO second = Map("A", MilestoneEnum.None + 1, "MAP_A", new long[] { 40, 100, 180, 280, 400 }, 20, MapChainingEnum.Normal);
             MapConfigSO third = Map("A", MilestoneEnum.None + 2, "MAP_C", new long[] { 60, 150, 260 }, 30, MapChainingEnum.None);
+            third.AllowAwaitingAction = false;
             MapEntryConfigSO townEntry = Entry("E1", "Old Town", first, second, third);
 
             MapConfigSO ofTheMoment = Map("MOTM", MilestoneEnum.None, "MAP_MOTM", new long[] { 50, 120, 200 }, 20, MapChainingEnum.None);

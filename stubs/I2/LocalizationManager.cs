@@ -68,6 +68,12 @@ namespace I2.Loc {
             }
         }
 
+        /// <summary>The names of the languages in the terms file, the default one first.</summary>
+        public static List<string> GetAllLanguages() {
+            Load();
+            return new List<string>(s_languages);
+        }
+
         public static bool HasLanguage(string Language) {
             Load();
             return Language != null && s_languages.Contains(Language);

@@ -1,5 +1,5 @@
 // Stand-in for Rewired's controller types (Rewired), written for this project from the game's
-// calls: ControllerType, Controller (its type), Joystick (vibration, never connected here) and
+// calls: ControllerType, Controller (its type), Joystick (one pad, without vibration) and
 // ControllerMap (enabled state only).
 namespace Rewired {
     public enum ControllerType {
@@ -27,8 +27,10 @@ namespace Rewired {
         }
     }
 
-    /// <summary>No joystick is ever connected to the stand-in; the type exists for the game's vibration code.</summary>
+    /// <summary>The one pad connected to the stand-in player; it has no vibration motor.</summary>
     public sealed class Joystick : Controller {
+        internal static readonly Joystick Pad = new Joystick();
+
         private Joystick() : base(ControllerType.Joystick) {
         }
 

@@ -33,7 +33,7 @@ namespace Rewired {
         }
 
         public sealed class ControllerHelper {
-            private static readonly IList<Joystick> s_noJoysticks = new List<Joystick>().AsReadOnly();
+            private static readonly IList<Joystick> s_joysticks = new List<Joystick> { Joystick.Pad }.AsReadOnly();
             private readonly MapHelper _maps = new MapHelper();
 
             internal ControllerHelper() {
@@ -43,13 +43,13 @@ namespace Rewired {
                 get { return _maps; }
             }
 
-            /// <summary>No joystick is connected to the stand-in.</summary>
+            /// <summary>One pad is connected: the host feeds its axes and buttons as actions (see StandIn.ActionFeed).</summary>
             public int joystickCount {
-                get { return 0; }
+                get { return s_joysticks.Count; }
             }
 
             public IList<Joystick> Joysticks {
-                get { return s_noJoysticks; }
+                get { return s_joysticks; }
             }
 
             /// <summary>The keyboard after a fed action, the mouse otherwise (see StandIn.ActionFeed).</summary>

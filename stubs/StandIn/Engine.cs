@@ -514,11 +514,13 @@ namespace StandIn {
 
         private static void DestroyGameObject(GameObject go) {
             bool wasActive = go.activeInHierarchy;
-            foreach (Transform child in new List<Transform>(go.transform._children)) {
-                DestroyGameObject(child.gameObject);
-            }
+            // The object's own scripts get OnDestroy before its children are destroyed, as in Unity:
+            // a script may still reach its children from OnDestroy.
             foreach (Component c in new List<Component>(go._components)) {
                 DestroyComponent(c);
+            }
+            foreach (Transform child in new List<Transform>(go.transform._children)) {
+                DestroyGameObject(child.gameObject);
             }
             Transform parent = go.transform._parent;
             if (parent != null) {
