@@ -102,12 +102,12 @@ namespace Host {
                 + " (active: " + (Engine.ActiveScene != null ? Engine.ActiveScene.Name : "none") + ")");
             foreach (Component c in Engine.LiveComponents()) {
                 string text = null;
-                if (c is TMP_Text tmp && tmp.isActiveAndEnabled) {
+                if (c is TMP_Text tmp && tmp.maxVisibleCharacters > 0) {
                     text = tmp.text;
-                } else if (c is Text legacy && legacy.isActiveAndEnabled) {
+                } else if (c is Text legacy) {
                     text = legacy.text;
                 }
-                if (!string.IsNullOrWhiteSpace(text)) {
+                if (!string.IsNullOrWhiteSpace(text) && IsVisible((Graphic)c)) {
                     _out.WriteLine("text " + c.gameObject.name + ": " + text.Replace("\n", " "));
                 }
             }
@@ -118,6 +118,21 @@ namespace Host {
                 _out.WriteLine(string.Format(CultureInfo.InvariantCulture, "area {0} in {1} at {2:0.##} {3:0.##}",
                     area.gameObject.name, ParentPath(area.transform), p.x, p.y));
             }
+        }
+
+        // Shown on screen: active, enabled, not transparent, not scaled to nothing, and under no
+        // transparent CanvasGroup.
+        private static bool IsVisible(Graphic graphic) {
+            if (!graphic.isActiveAndEnabled || graphic.color.a <= 0f) {
+                return false;
+            }
+            for (Transform t = graphic.transform; t != null; t = t.parent) {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (t.localScale.x == 0f || t.localScale.y == 0f || (group != null && group.enabled && group.alpha <= 0f)) {
+                    return false;
+                }
+            }
+            return true;
         }
 
         private static string ParentPath(Transform t) {
