@@ -28,6 +28,10 @@ namespace Host {
             Engine.Reset();
             Engine.PersistentDataPath = _dataDir;
             Scenes.RegisterAll();
+            // Rewired's UI input module reads the actions by name.
+            foreach (FieldInfo action in typeof(RewiredConsts.Action).GetFields(BindingFlags.Public | BindingFlags.Static)) {
+                ActionFeed.RegisterAction(action.Name, (int)action.GetRawConstantValue());
+            }
             Engine.LoadFirstScene(Scenes.Loading);
         }
 
@@ -82,14 +86,17 @@ namespace Host {
             Engine.Step();
         }
 
-        // A Rewired action by its RewiredConsts.Action name: its button down and its axis at 1 for one frame.
+        // A Rewired action by its RewiredConsts.Action name: its button down and its axis at 1 for one
+        // frame, at -1 when the name has a leading minus (-UIHorizontal moves left).
         private void Press(string action) {
+            float axis = action.StartsWith("-") ? -1f : 1f;
+            action = action.TrimStart('-');
             FieldInfo field = typeof(RewiredConsts.Action).GetField(action, BindingFlags.Public | BindingFlags.Static);
             if (field == null || !field.IsLiteral) {
                 Console.Error.WriteLine("press: no action named '" + action + "'");
                 return;
             }
-            ActionFeed.Press((int)field.GetRawConstantValue());
+            ActionFeed.Press((int)field.GetRawConstantValue(), axis);
             Engine.Step();
         }
 

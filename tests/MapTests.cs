@@ -32,14 +32,14 @@ namespace Game.Tests {
 
         //## Helpers
 
-        /// <summary>A first launch, then a new run of the E1 map at index: selected and loaded as the menu does.</summary>
+        /// <summary>A first launch, then a new run of the E1 map at index: selected and loaded as the menu does, and its tutorial's intro played (it holds shop editing till then).</summary>
         private static GameRun NewRun(int index) {
             GameRun run = new GameRun().Boot("wait 6");
             MapConfigSO map = GameRun.MapOf("E1", index);
             UserDataManager.UpdateSelectedMapEntryID("E1");
             UserDataManager.UpdateSelectedMapID(map.MapID);
             PersistenceManager.SceneTransitionUIController.TransitionToScene(map.SceneName);
-            return run.Do("wait 4");
+            return run.Do("wait 22");
         }
 
         /// <summary>A launch that resumes the first E1 map at a saved day (quit while playing), with its shops and influencers.</summary>

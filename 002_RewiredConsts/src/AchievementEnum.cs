@@ -1,5 +1,6 @@
 public enum AchievementEnum
 {
     NONE,
-    WatchedCreditsTillTheEnd
+    WatchedCreditsTillTheEnd,
+    Map001Souvenir
 }

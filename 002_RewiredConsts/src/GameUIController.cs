@@ -143,7 +143,7 @@ public class GameUIController : MonoBehaviour
         ResetDaySpeed();
         _gameIsPaused = false;
 
-        bool showBackButton = _tutorialController == null || UserDataManager.IsEntryFirstMilestonedMapCompleted(ScriptableObjectsManager.MapEntryConfigLibrary.GetMapEntryIndex(_gameController.MapEntryConfig.ID)) || _tutorialController.HasBoughtAShop;
+        bool showBackButton = _tutorialController == null || UserDataManager.IsEntryFirstMilestonedMapCompleted(0) || _tutorialController.HasBoughtAShop;
         _mapUICanvasController.BackButton.SetActive(showBackButton);
         _mapUICanvasController.ManualButton.SetActive(showBackButton);
 

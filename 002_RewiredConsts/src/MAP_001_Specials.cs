@@ -1,7 +1,5 @@
 using System.Collections;
 
-using DefaultNamespace;
-
 using DG.Tweening;
 
 using UnityEngine;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Playables;
 
-public class PlayableWithSoundController : MonoBehaviour
+public class PlayableWithSoundController : MonoBehaviour, IMapAnimatedSequenceController
 {
     [SerializeField] private PlayableDirector _playableDirector;
     [SerializeField] private Sound _sound;
@@ -10,4 +10,10 @@ public class PlayableWithSoundController : MonoBehaviour
     public PlayableDirector Playable => _playableDirector;
     public Sound Sound => _sound;
     public float Delay => _delay;
+
+    public void StartAnimatedSequence()
+    {
+        _playableDirector.Play();
+        StartCoroutine(PersistenceManager.SoundManager.DoPlaySoundAfterDelay(_sound, _delay));
+    }
 }

@@ -66,7 +66,7 @@ public class TutorialController : MonoBehaviour, ITutorialController
 
 
     private bool _hasBoughtAShop = false;
-    private bool _allowShopEditing = false;
+    private bool _allowShopEditing = true;
     private bool _hasStartedFirstDay = false;
     private bool _hasAccelerated = false;
 

@@ -57,7 +57,7 @@ public class TutorialController_M1 : MonoBehaviour, ITutorialController
 
     private bool _hasBoughtAShop;
 
-    private bool _allowShopEditing;
+    private bool _allowShopEditing = true;
 
     private bool _hasStartedFirstDay;
 

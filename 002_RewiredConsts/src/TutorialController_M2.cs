@@ -46,7 +46,7 @@ public class TutorialController_M2 : MonoBehaviour, ITutorialController {
       }
    }
 
-   private bool _allowShopEditing;
+   private bool _allowShopEditing = true;
    public bool AllowShopEditing {
       get {
          return _allowShopEditing;

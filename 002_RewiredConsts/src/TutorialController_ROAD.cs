@@ -28,7 +28,7 @@ public class TutorialController_ROAD : MonoBehaviour, ITutorialController {
       }
    }
 
-   private bool _allowShopEditing;
+   private bool _allowShopEditing = true;
    public bool AllowShopEditing {
       get {
          return _allowShopEditing;

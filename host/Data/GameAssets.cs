@@ -26,6 +26,7 @@ namespace Host {
             assets.SpriteLibrary = Build.Asset<SpriteLibrarySO>("SpriteLibrarySO");
             assets.Audio = CreateAudio();
             assets.CutsceneLibrary = Build.Asset<CutsceneLibrarySO>("CutsceneLibrarySO");
+            Prefabs.FillCutscenes(assets.CutsceneLibrary);
             assets.SentenceLibrary = CreateSentences();
             assets.Achievements = CreateAchievements();
             return assets;
@@ -54,10 +55,13 @@ namespace Host {
 
         private static MapEntryConfigLibrarySO CreateMapEntryLibrary() {
             MapConfigSO tutorial = Map("TUTO", MilestoneEnum.None, "MAP_TUTO", new long[] { 30, 80 }, 20, MapChainingEnum.None);
+            tutorial.SolucePrefab = Prefabs.Solution("Soluce_TUTO", (1, ShopTypeEnum.HorizontalLine, 0), (2, ShopTypeEnum.Rectangle, 0));
             MapEntryConfigSO tutorialEntry = Entry("TUTO01", "Tutorial", tutorial);
 
             MapConfigSO first = Map("A", MilestoneEnum.None, "MAP_A", new long[] { 40, 100, 180 }, 20, MapChainingEnum.Continue);
             MapConfigSO second = Map("A", MilestoneEnum.None + 1, "MAP_A", new long[] { 40, 100, 180, 280, 400 }, 20, MapChainingEnum.Normal);
+            first.SolucePrefab = Prefabs.Solution("Soluce_A_0", (1, ShopTypeEnum.HorizontalLine, 0), (2, ShopTypeEnum.Square, 0), (1, ShopTypeEnum.HorizontalLine, 1));
+            second.SolucePrefab = Prefabs.Solution("Soluce_A_1", (2, ShopTypeEnum.Square, 0), (1, ShopTypeEnum.Triangle, 0), (2, ShopTypeEnum.Square, 1));
             MapConfigSO third = Map("A", MilestoneEnum.None + 2, "MAP_C", new long[] { 60, 150, 260 }, 30, MapChainingEnum.None);
             third.AllowAwaitingAction = false;
             MapEntryConfigSO townEntry = Entry("E1", "Old Town", first, second, third);

@@ -1,12 +1,16 @@
 // The prefabs of the map scenes (the asset files are not in the repository), built with
 // Engine.Prefab: the shop with its browser and the configs of its five types, the influencer with
-// Credit, Sales and Brainwash, the walker, the path trail marker, the construction smoke and the
-// weather. Browser items and buttons are picked on the "InGameUI" layer, the shop and the
-// influencer on "Default", as GameUIController casts.
+// Credit, Sales and Brainwash, the walker, the path trail marker, the construction smoke, the
+// weather, the win and lost cutscenes and the maps' solutions. Browser items and buttons are
+// picked on the "InGameUI" layer, the shop and the influencer on "Default", as GameUIController
+// casts.
 using System.Collections.Generic;
+using System.Linq;
 using StandIn;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Playables;
+using UnityEngine.UI;
 
 namespace Host {
     internal static class Prefabs {
@@ -35,7 +39,11 @@ namespace Host {
         public static void Fill(PrefabLibrarySO library) {
             library.ShopPrefab = Engine.Prefab("Shop", BuildShop);
             library.InfluencerPrefab = Engine.Prefab("Influencer", BuildInfluencer);
-            library.ConstructionSmokeEffectPrefab = Engine.Prefab("Construction Smoke", go => go.AddComponent<ParticleSystem>());
+            // Each shop bought or changed leaves a copy, which destroys itself once played.
+            library.ConstructionSmokeEffectPrefab = Engine.Prefab("Construction Smoke", go => {
+                go.AddComponent<ParticleSystem>();
+                go.AddComponent<SelfDestroyParticleSystem>();
+            });
             library.RaindropPrefab = Engine.Prefab("Raindrop", go => go.AddComponent<SpriteRenderer>());
             library.ShootingStarPrefab = Engine.Prefab("Shooting Star", go => Sprite("Lead", go.transform));
             library.ThunderPrefabs = new[] { Engine.Prefab("Thunder", go => Sprite("Lightning", go.transform)) };
@@ -229,6 +237,54 @@ namespace Host {
             return Engine.Prefab("Path Trail Marker", go => {
                 PathTrailMarkerController marker = go.AddComponent<PathTrailMarkerController>();
                 Build.Set(marker, "_spriteRenderer", go.AddComponent<SpriteRenderer>());
+            });
+        }
+
+        //## End of a map: cutscenes and solutions
+
+        /// <summary>
+        /// The win and lost cutscenes. The panel starts each once it shows, while the game is paused,
+        /// so they follow unscaled time; their signals call the panel's events as the Timeline's do.
+        /// </summary>
+        public static void FillCutscenes(CutsceneLibrarySO library) {
+            library.WinConfigs = new List<CutsceneConfig> {
+                new CutsceneConfig { Prefab = Cutscene("Win Cutscene", 5f, (4.6f, () => Object.FindObjectOfType<WonAnimationPanelUIController>().ChoiceButtonsDisplayed())) }
+            };
+            library.LostConfigs = new List<CutsceneConfig> {
+                new CutsceneConfig { Prefab = Cutscene("Lost Cutscene", 6f,
+                    (4f, () => Object.FindObjectOfType<LostAnimationPanelUIController>().EnableThunderstruck()),
+                    (4.6f, () => Object.FindObjectOfType<LostAnimationPanelUIController>().SkipButtonDisplayed())) }
+            };
+        }
+
+        private static GameObject Cutscene(string name, float duration, params (float time, System.Action signal)[] signals) {
+            return Engine.Prefab(name, go => {
+                PlayableDirector director = go.AddComponent<PlayableDirector>();
+                director.playOnAwake = false;
+                director.timeUpdateMode = DirectorUpdateMode.UnscaledGameTime;
+                director.duration = duration;
+                foreach ((float time, System.Action signal) in signals) {
+                    director.AddSignal(time, signal);
+                }
+            });
+        }
+
+        /// <summary>A map's solution for the manual: a hint on each shop placeholder of the map scene, and its steps.</summary>
+        public static GameObject Solution(string name, params (int shopHintId, ShopTypeEnum type, int level)[] steps) {
+            return Engine.Prefab(name, go => {
+                SolucePlayerController player = go.AddComponent<SolucePlayerController>();
+                List<Image> icons = new List<Image>();
+                List<Image> levelIcons = new List<Image>();
+                for (int id = 1; id <= 2; id++) {
+                    GameObject hint = Build.UI("Soluce Hint " + id, go.transform);
+                    hint.SetActive(false);
+                    icons.Add(hint.AddComponent<Image>());
+                    levelIcons.Add(Build.UI("Soluce Hint Level", hint.transform).AddComponent<Image>());
+                }
+                Build.Set(player, "_shopHintIcons", icons);
+                Build.Set(player, "_shopHintLevelIcons", levelIcons);
+                Build.Set(player, "_shopSteps", steps.Select(s => new SoluceShopStep { ShopHintID = s.shopHintId, ShopType = s.type, ShopUpgradeLevel = s.level }).ToList());
+                Build.Set(player, "_stepTextField", Build.UI("SoluceStep", go.transform).AddComponent<TextMeshProUGUI>());
             });
         }
 

@@ -17,10 +17,13 @@ namespace Host {
             for (int i = 0; i < MenuScene.MostMilestonedMaps(); i++) {
                 int index = i;
                 maps.Add(MapPanel("Map" + (i + 1), root.transform, () => controller.OnPlayMilestonedMapButtonClick(index)));
+                // In a row, the additional map after them: keyboard and pad move along it.
+                maps[i].transform.localPosition = new Vector3(-600f + 400f * i, 0f, 0f);
             }
             Host.Build.Set(controller, "_milestonedEntryMaps", maps);
 
             GameObject additional = Host.Build.UI("AdditionalMapPanel", root.transform);
+            additional.transform.localPosition = new Vector3(-600f + 400f * maps.Count, 0f, 0f);
             Host.Build.Set(controller, "_additionalMapPanelUIController", Host.Build.Add<EntryAdditionalMapPanelUIController>(additional));
             Host.Build.Set(controller, "_additionalEntryMap", MapPanel("MotM", additional.transform, controller.OnPlayAdditionnalMapButtonClick));
 
@@ -31,7 +34,7 @@ namespace Host {
             lbPanel.SetActive(false);
             Host.Build.Set(controller, "_lbPanelUIController", lb);
 
-            MenuParts.Button("BackButton", root.transform, controller.OnBackButtonClick);
+            MenuParts.Button("BackButton", root.transform, controller.OnBackButtonClick).transform.localPosition = new Vector3(-800f, 450f, 0f);
         }
 
         // Texts and buttons are named after the panel (Map1Days, PlayMap1Button, ...) so that

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
+using UnityEngine.Playables;
 using UnityEngine.UI;
 
 namespace Host {
@@ -64,6 +65,8 @@ namespace Host {
             WeatherController weather = Host.Build.Add<WeatherController>(game);
             Host.Build.Set(weather, "_parentTransform", weatherParent.transform);
             Host.Build.Add<CutsceneManager>(game);
+            MapTutorials.Build(sceneName, gameUI, gameController, canvas.transform);
+            MapExtras.Build(sceneName, gameUI, canvas.transform);
         }
 
         private static Camera BuildCamera(out SpriteRenderer gradient) {
@@ -181,10 +184,13 @@ namespace Host {
             MapUICanvasController canvas = Host.Build.Add<MapUICanvasController>(go);
             Transform t = go.transform;
 
-            canvas.BackButton = Button("BackButton", t, canvas.OnBackButtonClick).gameObject;
-            Host.Build.Add<UISelectionVisualizer>(canvas.BackButton);
-            canvas.ManualButton = Button("ManualButton", t, canvas.OnManualButtonClick).gameObject;
-            Host.Build.Add<UISelectionVisualizer>(canvas.ManualButton);
+            // Top left, the manual button under the back button (keyboard and pad move between them),
+            // each with its selection frame.
+            GameObject frame = StandIn.Engine.Prefab("Selection Frame", null);
+            canvas.BackButton = At(Button("BackButton", t, canvas.OnBackButtonClick), -800f, 450f).gameObject;
+            Host.Build.Set(Host.Build.Add<UISelectionVisualizer>(canvas.BackButton), "_visualizerPrefab", frame);
+            canvas.ManualButton = At(Button("ManualButton", t, canvas.OnManualButtonClick), -800f, 350f).gameObject;
+            Host.Build.Set(Host.Build.Add<UISelectionVisualizer>(canvas.ManualButton), "_visualizerPrefab", frame);
 
             canvas.MoneyPanelUIController = MoneyPanel(t);
             canvas.CompletionPanelUIController = CompletionPanel(t, canvas);
@@ -211,9 +217,7 @@ namespace Host {
             canvas.BackPanelUIController = BackPanel(t, canvas);
             canvas.ManualPanelUIController = ManualPanel(t, canvas);
             canvas.LostAnimationPanelUIController = LostPanel(t);
-            GameObject won = Host.Build.UI("Won Panel", t);
-            won.SetActive(false);
-            canvas.WonAnimationPanelUIController = Host.Build.Add<WonAnimationPanelUIController>(won);
+            canvas.WonAnimationPanelUIController = WonPanel(t);
 
             canvas.InGameNavigationController = Host.Build.Add<InGameNavigationController>(Host.Build.UI("In Game Navigation", t));
             Host.Build.Set(canvas.InGameNavigationController, "_filterSelectableDuringDay", true);
@@ -321,7 +325,10 @@ namespace Host {
             Host.Build.Set(selectedPanel, "_percentTextField", Text("SelectedDayPercent", percentPanel.transform));
             Host.Build.Set(selectedPanel, "_gaugeImage", Host.Build.Add<CustomMaterialImage>(Host.Build.UI("Selected Day Gauge", percentPanel.transform)));
             selectedPanel.SelectableGameObject = Host.Build.UI("Selected Saved Day Selectable", selected.transform);
-            Host.Build.Add<Selectable>(selectedPanel.SelectableGameObject);
+            // Its moves go to the back panel (SelectedSavedDaySelectionVisualizer), not to other selectables.
+            Host.Build.Add<Selectable>(selectedPanel.SelectableGameObject).navigation = new Navigation { mode = Navigation.Mode.None };
+            SelectedSavedDaySelectionVisualizer savedDayVisualizer = Host.Build.Add<SelectedSavedDaySelectionVisualizer>(selectedPanel.SelectableGameObject);
+            Host.Build.Set(savedDayVisualizer, "_visualizerPrefab", StandIn.Engine.Prefab("Saved Day Selection Frame", null));
             Host.Build.Set(list, "_selectedSavedDayPanelUIController", selectedPanel);
             Host.Build.Set(panel, "_savedDayListPanelUIController", list);
 
@@ -338,18 +345,19 @@ namespace Host {
             go.SetActive(false);
             ManualPanelUIController panel = Host.Build.Add<ManualPanelUIController>(go);
 
+            // A row at the bottom: the page buttons, the hint button, Continue; Resume at the top right.
             List<DiscoverableButtonUIController> buttons = new List<DiscoverableButtonUIController>();
             List<ManualPageUIController> pages = new List<ManualPageUIController>();
             for (int i = 0; i < 3; i++) {
                 int index = i;
-                buttons.Add(Discoverable(Button("ManualPage" + (i + 1) + "Button", go.transform, () => panel.OnPageButtonClick(index))));
+                buttons.Add(Discoverable(At(Button("ManualPage" + (i + 1) + "Button", go.transform, () => panel.OnPageButtonClick(index)), -300f + 200f * i, -400f)));
                 GameObject page = Host.Build.UI("Manual Page " + (i + 1), go.transform);
                 page.SetActive(false);
                 pages.Add(Host.Build.Add<ManualPageUIController>(page));
             }
             Host.Build.Set(panel, "_pageButtons", buttons);
             Host.Build.Set(panel, "_pages", pages);
-            Host.Build.Set(panel, "_soluceButton", Discoverable(Button("SoluceButton", go.transform, panel.OnSoluceButtonClick)));
+            Host.Build.Set(panel, "_soluceButton", Discoverable(At(Button("SoluceButton", go.transform, panel.OnSoluceButtonClick), 300f, -400f)));
 
             GameObject soluce = Host.Build.UI("Soluce Page", go.transform);
             soluce.SetActive(false);
@@ -359,8 +367,8 @@ namespace Host {
             Host.Build.Set(soluceController, "_solucePlaceHolder", Host.Build.UI("Soluce Place Holder", soluce.transform));
             Host.Build.Set(panel, "_solucePage", soluceController);
 
-            Host.Build.Set(panel, "_continueButton", Button("ContinueButton", go.transform, panel.OnContinueButtonClick));
-            Button("ManualResumeButton", go.transform, canvas.OnManualPanelResumeButtonClick);
+            Host.Build.Set(panel, "_continueButton", At(Button("ContinueButton", go.transform, panel.OnContinueButtonClick), 500f, -400f));
+            At(Button("ManualResumeButton", go.transform, canvas.OnManualPanelResumeButtonClick), 600f, 400f);
             return panel;
         }
 
@@ -384,7 +392,56 @@ namespace Host {
             Host.Build.Set(panel, "_cutsceneParent", Host.Build.UI("Cutscene", go.transform).transform);
             Host.Build.Set(panel, "_lightings", new[] { Host.Build.UI("Lighting 1", go.transform), Host.Build.UI("Lighting 2", go.transform) });
             Host.Build.Set(panel, "_skipButton", Button("LostSkipButton", go.transform, () => panel.OnPlayerChoiceButtonClick((int)LostAnimationPanelUIController.LostPanelPlayerChoiceEnum.Retry)));
+            ShowTimeline(go, panel.TweenClouds, panel.StartCutscene);
             return panel;
+        }
+
+        private static WonAnimationPanelUIController WonPanel(Transform parent) {
+            GameObject go = Host.Build.UI("Won Panel", parent);
+            go.SetActive(false);
+            WonAnimationPanelUIController panel = Host.Build.Add<WonAnimationPanelUIController>(go);
+            Host.Build.Set(panel, "_longTextField", Text("WonLongText", go.transform));
+            Host.Build.Set(panel, "_boxTextField", Text("WonBoxText", go.transform));
+            Host.Build.Set(panel, "_footTextField", Text("WonFootText", go.transform));
+            Host.Build.Set(panel, "_sideTextField", Text("WonSideText", go.transform));
+
+            GameObject next = Host.Build.UI("Next Milestone", go.transform);
+            Host.Build.Set(panel, "_nextMilestonePanel", next);
+            Host.Build.Set(panel, "_nextTextField", Text("WonNextText", next.transform));
+            Host.Build.Set(panel, "_nextTotalDaysGoalTextField", Text("NextTotalDays", next.transform));
+            Host.Build.Set(panel, "_nextTotalMoneyGoalTextField", Text("NextMoneyGoal", next.transform));
+
+            GameObject scores = Host.Build.UI("Won Scores", go.transform);
+            Host.Build.Set(panel, "_scoresPanel", scores);
+            Host.Build.Set(panel, "_currentTotalMoneyTextField", Text("WonTotalMoney", scores.transform));
+            Host.Build.Set(panel, "_bestTotalMoneyTextField", Text("WonBestTotalMoney", scores.transform));
+            Host.Build.Set(panel, "_totalMoneyGoalTextField", Text("WonMoneyGoal", scores.transform));
+            Host.Build.Set(panel, "_cutsceneParent", Host.Build.UI("Cutscene", go.transform).transform);
+
+            // One button a choice, each passing its WonPanelPlayerChoiceEnum value.
+            Button accept = Button("AcceptButton", go.transform, () => panel.OnPlayerChoiceButtonClick((int)WonAnimationPanelUIController.WonPanelPlayerChoiceEnum.Accept));
+            Host.Build.Set(panel, "_acceptButton", accept);
+            Host.Build.Set(panel, "_acceptTextField", Text("AcceptLabel", accept.transform));
+            Button keepPlaying = Button("WonContinueButton", go.transform, () => panel.OnPlayerChoiceButtonClick((int)WonAnimationPanelUIController.WonPanelPlayerChoiceEnum.Continue));
+            Host.Build.Set(panel, "_continueButton", keepPlaying);
+            Host.Build.Set(panel, "_continueTextField", Text("WonContinueLabel", keepPlaying.transform));
+            Host.Build.Set(panel, "_skipButton", Button("WonSkipButton", go.transform, () => panel.OnPlayerChoiceButtonClick((int)WonAnimationPanelUIController.WonPanelPlayerChoiceEnum.Skip)));
+            Host.Build.Set(panel, "_replayButton", Button("ReplayButton", go.transform, () => panel.OnPlayerChoiceButtonClick((int)WonAnimationPanelUIController.WonPanelPlayerChoiceEnum.Replay)));
+            ShowTimeline(go, panel.StartCutscene);
+            return panel;
+        }
+
+        /// <summary>
+        /// An end panel's show animation, whose events start the cutscene: a timeline on the panel that
+        /// plays each time it shows, on unscaled time since the game is paused then.
+        /// </summary>
+        private static void ShowTimeline(GameObject panel, params System.Action[] events) {
+            PlayableDirector director = Host.Build.Add<PlayableDirector>(panel);
+            director.timeUpdateMode = DirectorUpdateMode.UnscaledGameTime;
+            director.duration = 0.5;
+            foreach (System.Action e in events) {
+                director.AddSignal(0f, e);
+            }
         }
 
         //## UI parts
@@ -393,6 +450,15 @@ namespace Host {
             Button button = Host.Build.Add<Button>(Host.Build.UI(name, parent));
             button.onClick.AddListener(onClick);
             return button;
+        }
+
+        /// <summary>
+        /// Places a UI part at a local position of the canvas (which stands at the origin), where
+        /// keyboard and pad navigation finds it. The parts placed nowhere stand at the origin.
+        /// </summary>
+        private static T At<T>(T part, float x, float y) where T : Component {
+            part.transform.localPosition = new Vector3(x, y, 0f);
+            return part;
         }
 
         private static TextMeshProUGUI Text(string name, Transform parent, string text = null) {

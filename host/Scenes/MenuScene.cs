@@ -29,9 +29,16 @@ namespace Host {
             Host.Build.Set(menu, "_achievementsImage", Host.Build.Add<Image>(achievements.gameObject));
             Host.Build.Set(menu, "_infoButton", MenuParts.Button("InfoButton", buttonPanel.transform, menu.OnInfoButtonClick).gameObject);
             Host.Build.Set(menu, "_quitButton", MenuParts.Button("QuitButton", buttonPanel.transform, menu.OnCloseButtonClicked).gameObject);
+            // A column at the left, in the order made: keyboard and pad move up and down it.
+            buttonPanel.transform.localPosition = new Vector3(-800f, 0f, 0f);
+            int row = 0;
+            foreach (Transform button in buttonPanel.transform) {
+                button.localPosition = new Vector3(0f, 300f - 100f * row++, 0f);
+            }
 
-            // Map of the moment: its timeline announces a new one
+            // Map of the moment, atop the left section: its timeline announces a new one
             GameObject motmPanel = Host.Build.UI("MapOfTheMomentPanel", root.transform);
+            motmPanel.transform.localPosition = new Vector3(-800f, 400f, 0f);
             PlayableDirector motmDirector = Host.Build.Add<PlayableDirector>(motmPanel);
             motmDirector.playOnAwake = false;
             motmDirector.duration = 3f;
@@ -64,7 +71,9 @@ namespace Host {
             Host.Build.Set(selected, "_lockedImage", MenuParts.Image("Locked", go.transform));
             Host.Build.Set(selected, "_playableImage", MenuParts.Image("Playable", go.transform));
 
+            // Its moves go to the menu (SelectedMapEntrySelectionVisualizer), not to other selectables.
             Button play = MenuParts.Button("PlayButton", go.transform, menu.OnPlayButtonClick);
+            play.navigation = new Navigation { mode = Navigation.Mode.None };
             SelectedMapEntrySelectionVisualizer visualizer = Host.Build.Add<SelectedMapEntrySelectionVisualizer>(play.gameObject);
             Host.Build.Set(visualizer, "_visualizerPrefab", Engine.Prefab("SelectionVisualizer", null));
             selected.SelectableGameObject = play.gameObject;

@@ -1,6 +1,7 @@
 // Stand-in for Unity UI's UnityEngine.EventSystems.EventSystem, written for this project from the
 // game's calls: the current EventSystem, the selected object (SetSelectedGameObject sends
-// OnDeselect to the old selection and OnSelect to the new one) and the current input module.
+// OnDeselect to the old selection and OnSelect to the new one) and the current input module, which
+// it has process the input each frame.
 using System;
 using System.Collections.Generic;
 using StandIn;
@@ -54,6 +55,14 @@ namespace UnityEngine.EventSystems {
         protected override void OnDisable() {
             s_enabled.Remove(this);
             base.OnDisable();
+        }
+
+        /// <summary>The current EventSystem has its input module process the input, once a frame.</summary>
+        protected virtual void Update() {
+            BaseInputModule module = currentInputModule;
+            if (current == this && module != null) {
+                module.Process();
+            }
         }
 
         public void SetSelectedGameObject(GameObject selected) {

@@ -29,7 +29,16 @@ namespace Rewired {
         }
 
         public float GetAxis(int actionId) {
-            return ActionFeed.IsHeld(actionId) ? 1f : 0f;
+            return ActionFeed.Axis(actionId);
+        }
+
+        /// <summary>By the action's name, as Rewired's UI input module reads them.</summary>
+        public bool GetButtonDown(string actionName) {
+            return GetButtonDown(ActionFeed.ActionId(actionName));
+        }
+
+        public float GetAxis(string actionName) {
+            return GetAxis(ActionFeed.ActionId(actionName));
         }
 
         public sealed class ControllerHelper {
