@@ -1,5 +1,5 @@
 // Part of the stand-in for Unity UI's EventSystem, written for this project: what the input module
-// does on a navigation input or a click, for the host to call in place of keyboard, pad and mouse.
+// does on a navigation input, for the host to call in place of keyboard and pad.
 namespace UnityEngine.EventSystems {
     public partial class EventSystem {
         /// <summary>Host: sends a move in a direction to the selected object's IMoveHandlers.</summary>
@@ -20,23 +20,6 @@ namespace UnityEngine.EventSystems {
             }
             BaseEventData data = new BaseEventData(this);
             Execute<ISubmitHandler>(_selected, h => h.OnSubmit(data));
-        }
-
-        /// <summary>
-        /// Host: a left click (press and release) on an object, null for a click on no UI. As with
-        /// the mouse, a press on something that can't be selected first clears the selection; then
-        /// the target gets OnPointerDown, OnPointerUp and OnPointerClick.
-        /// </summary>
-        public void SendClick(GameObject target) {
-            PointerEventData data = new PointerEventData(this);
-            data.button = PointerEventData.InputButton.Left;
-            GameObject selectable = target != null && target.GetComponent<ISelectHandler>() != null ? target : null;
-            if (selectable != _selected) {
-                SetSelectedGameObject(null, data);
-            }
-            Execute<IPointerDownHandler>(target, h => h.OnPointerDown(data));
-            Execute<IPointerUpHandler>(target, h => h.OnPointerUp(data));
-            Execute<IPointerClickHandler>(target, h => h.OnPointerClick(data));
         }
 
         private static Vector2 MoveVector(MoveDirection direction) {

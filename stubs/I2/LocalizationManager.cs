@@ -3,8 +3,7 @@
 // first line is "Term<TAB>Language1<TAB>Language2..." (e.g. Term, English, French), second line
 // "Code<TAB>en<TAB>fr...", then one term a line. In a cell, "\n" stands for a line break, "\t" for
 // a tab and "\\" for a backslash; an empty cell is a missing translation. The file is read once,
-// when first needed, from LocalizationManager.TermsFile or else from I2Languages.tsv next to the
-// program. The first language is the default one.
+// when first needed, from I2Languages.tsv next to the program. The first language is the default one.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,24 +19,10 @@ namespace I2.Loc {
         private static readonly Dictionary<string, string[]> s_terms = new Dictionary<string, string[]>();
         private static bool s_loaded;
         private static int s_current;
-        private static string s_termsFile;
 
         static LocalizationManager() {
             // A new run starts in the default language, as the terms file gives it.
             Engine.Resetting += () => s_current = 0;
-        }
-
-        //#######################
-        //## HOST INTERFACE
-        //#######################
-
-        /// <summary>The terms file to read instead of I2Languages.tsv next to the program (read again when set).</summary>
-        public static string TermsFile {
-            get { return s_termsFile; }
-            set {
-                s_termsFile = value;
-                s_loaded = false;
-            }
         }
 
         //#######################
@@ -119,7 +104,7 @@ namespace I2.Loc {
             s_languages.Clear();
             s_codes.Clear();
             s_terms.Clear();
-            string path = string.IsNullOrEmpty(s_termsFile) ? Path.Combine(AppContext.BaseDirectory, "I2Languages.tsv") : s_termsFile;
+            string path = Path.Combine(AppContext.BaseDirectory, "I2Languages.tsv");
             if (!File.Exists(path)) {
                 Debug.LogWarning("I2 Localization: terms file not found: " + path);
                 return;

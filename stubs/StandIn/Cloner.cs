@@ -75,7 +75,6 @@ namespace StandIn {
                 RectTransform cloneRect = (RectTransform)clone.transform;
                 cloneRect.sizeDelta = sourceRect.sizeDelta;
                 cloneRect.pivot = sourceRect.pivot;
-                cloneRect.anchoredPosition = sourceRect.anchoredPosition;
             }
             foreach (Component c in source._components) {
                 if (c is Transform || c._destroyed) {

@@ -40,14 +40,6 @@ namespace StandIn {
             }
         }
 
-        public static void Stop(MonoBehaviour owner, IEnumerator routine) {
-            foreach (Coroutine c in s_running.ToArray()) {
-                if (c._owner == owner && c._routine == routine) {
-                    Finish(c);
-                }
-            }
-        }
-
         public static void StopAll(MonoBehaviour owner) {
             foreach (Coroutine c in s_running.ToArray()) {
                 if (c._owner == owner) {

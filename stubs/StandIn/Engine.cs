@@ -77,10 +77,6 @@ namespace StandIn {
             s_builders[name] = build;
         }
 
-        public static bool HasScene(string name) {
-            return s_builders.ContainsKey(name);
-        }
-
         /// <summary>Loads the first scene at once, as the player does at launch.</summary>
         public static void LoadFirstScene(string name) {
             LoadNow(name, LoadSceneMode.Single);

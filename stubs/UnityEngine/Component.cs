@@ -32,10 +32,6 @@ namespace UnityEngine {
             set { _gameObject.tag = value; }
         }
 
-        public bool CompareTag(string t) {
-            return _gameObject.CompareTag(t);
-        }
-
         public T GetComponent<T>() {
             return _gameObject.GetComponent<T>();
         }
@@ -98,14 +94,6 @@ namespace UnityEngine {
 
         public void StopCoroutine(Coroutine routine) {
             Coroutines.Stop(routine);
-        }
-
-        public void StopCoroutine(IEnumerator routine) {
-            Coroutines.Stop(this, routine);
-        }
-
-        public void StopAllCoroutines() {
-            Coroutines.StopAll(this);
         }
     }
 }

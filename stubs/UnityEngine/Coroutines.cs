@@ -60,11 +60,9 @@ namespace UnityEngine {
         internal int _yieldPhase;
         internal double _until;
         internal bool _done;
-        internal readonly IEnumerator _routine;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) {
             _owner = owner;
-            _routine = routine;
             _stack.Push(routine);
         }
     }

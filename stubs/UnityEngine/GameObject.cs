@@ -73,10 +73,6 @@ namespace UnityEngine {
             Engine.OnActivationChanged(this, before);
         }
 
-        public bool CompareTag(string t) {
-            return tag == t;
-        }
-
         //## Components
 
         public T AddComponent<T>() where T : Component {

@@ -23,14 +23,6 @@ namespace UnityEngine.SceneManagement {
         public bool isLoaded {
             get { return _data != null && _data.Loaded; }
         }
-
-        public bool IsValid() {
-            return _data != null;
-        }
-
-        public GameObject[] GetRootGameObjects() {
-            return _data == null ? new GameObject[0] : new List<GameObject>(_data.Roots).ToArray();
-        }
     }
 
     public static class SceneManager {

@@ -21,10 +21,6 @@ namespace UnityEngine {
             get { return s_inFixedStep ? fixedDeltaTime : s_deltaTime; }
         }
 
-        public static float fixedTime {
-            get { return (float)s_fixedTime; }
-        }
-
         public static float unscaledTime {
             get { return (float)s_unscaledTime; }
         }

@@ -46,16 +46,6 @@ namespace UnityEngine {
             siblings.Add(this);
         }
 
-        public void SetAsFirstSibling() {
-            List<Transform> siblings = Siblings();
-            siblings.Remove(this);
-            siblings.Insert(0, this);
-        }
-
-        public int GetSiblingIndex() {
-            return Siblings().IndexOf(this);
-        }
-
         private List<Transform> Siblings() {
             if (_parent != null) {
                 return _parent._children;
@@ -141,7 +131,6 @@ namespace UnityEngine {
 
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchoredPosition { get; set; } = Vector2.zero;
 
         public Rect rect {
             get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }

@@ -13,7 +13,7 @@ namespace UnityEngine {
             get {
                 foreach (Component c in Engine.LiveComponents()) {
                     Camera camera = c as Camera;
-                    if (camera != null && camera.isActiveAndEnabled && camera.CompareTag("MainCamera")) {
+                    if (camera != null && camera.isActiveAndEnabled && camera.tag == "MainCamera") {
                         return camera;
                     }
                 }

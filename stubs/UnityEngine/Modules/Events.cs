@@ -20,10 +20,6 @@ namespace UnityEngine.Events {
             }
         }
 
-        internal void RemoveCall(Delegate call) {
-            _calls.Remove(call);
-        }
-
         // A copy, so that a listener added or removed during Invoke doesn't change this call.
         internal Delegate[] Calls() {
             return _calls.ToArray();
@@ -43,10 +39,6 @@ namespace UnityEngine.Events {
             AddCall(call);
         }
 
-        public void RemoveListener(UnityAction call) {
-            RemoveCall(call);
-        }
-
         public void Invoke() {
             foreach (Delegate call in Calls()) {
                 ((UnityAction)call)();
@@ -58,10 +50,6 @@ namespace UnityEngine.Events {
     public class UnityEvent<T0> : UnityEventBase {
         public void AddListener(UnityAction<T0> call) {
             AddCall(call);
-        }
-
-        public void RemoveListener(UnityAction<T0> call) {
-            RemoveCall(call);
         }
 
         public void Invoke(T0 arg0) {
