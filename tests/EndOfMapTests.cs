@@ -8,6 +8,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests {
+    using static GameRun;
+
     /// <summary>The end of a map (money goal, last day), the back panel and its saved days, the manual and its solution.</summary>
     public class EndOfMapTests {
         //## Helpers
@@ -18,18 +20,8 @@ namespace Game.Tests {
         /// A best above 0 records a finished run of that total first.
         /// </summary>
         private static GameRun Resume(int index, long best, params (long money, long total)[] days) {
-            GameRun run = new GameRun().Boot("wait 1");
-            GameRun.Finish("TUTO01", GameRun.MapOf("TUTO01", 0), GameRun.MapOf("TUTO01", 0).TotalMoneyGoal);
-            MapConfigSO map = GameRun.MapOf("E1", index);
-            if (best > 0) {
-                GameRun.Finish("E1", map, best);
-            }
-            UserDataManager.StartPlayingANewMap(map.MapID);
-            for (int i = 0; i < days.Length; i++) {
-                List<ShopModel> shops = new List<ShopModel> { new ShopModel(1, ShopTypeEnum.HorizontalLine, 0), new ShopModel(2, ShopTypeEnum.HorizontalLine, 0) };
-                UserDataManager.UpdateSavedGame("E1", map.MapID, new MapDayModel(i + 1, days[i].money, days[i].total, 0, 0, shops, new List<InfluencerModel>()));
-            }
-            return run.Relaunch("wait 8");
+            return GameRun.Resume(index, best, days.Select((d, i) => new MapDayModel(i + 1, d.money, d.total, 0, 0,
+                new List<ShopModel> { new ShopModel(1, ShopTypeEnum.HorizontalLine, 0), new ShopModel(2, ShopTypeEnum.HorizontalLine, 0) }, new List<InfluencerModel>())).ToArray());
         }
 
         /// <summary>Resumes E1's map at index at day 2 with a total a little under its goal, then plays until the win panel listens and its cutscene has played.</summary>
@@ -38,18 +30,7 @@ namespace Game.Tests {
             return run.Do("click PlayButton", "wait 12");
         }
 
-        private static GameController Game => Object.FindObjectOfType<GameController>();
-
         private static string Scene => SceneManager.GetActiveScene().name;
-
-        /// <summary>The text of the active text object named name, or null.</summary>
-        private static string Text(string name) {
-            return Engine.LiveComponents().OfType<TMP_Text>().FirstOrDefault(t => t.gameObject.name == name && t.isActiveAndEnabled)?.text;
-        }
-
-        private static bool Active(string name) {
-            return Engine.LoadedRoots().SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Any(t => t.gameObject.name == name && t.gameObject.activeInHierarchy);
-        }
 
         //## Jobs
 

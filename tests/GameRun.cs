@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using Host;
 using StandIn;
+using TMPro;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -83,6 +87,41 @@ namespace Game.Tests {
 
         public static MapConfigSO MapOf(string entryId, int index) {
             return ScriptableObjectsManager.MapEntryConfigLibrary.GetMapEntry(entryId).MilestonedMaps[index];
+        }
+
+        /// <summary>
+        /// A launch that resumes E1's map at index at its saved days (quit while playing), the tutorial entry beaten.
+        /// A best above 0 records a finished run of that total first.
+        /// </summary>
+        public static GameRun Resume(int index, long best, params MapDayModel[] days) {
+            GameRun run = new GameRun().Boot("wait 1");
+            Finish("TUTO01", MapOf("TUTO01", 0), MapOf("TUTO01", 0).TotalMoneyGoal);
+            MapConfigSO map = MapOf("E1", index);
+            if (best > 0) {
+                Finish("E1", map, best);
+            }
+            UserDataManager.StartPlayingANewMap(map.MapID);
+            foreach (MapDayModel day in days) {
+                UserDataManager.UpdateSavedGame("E1", map.MapID, day);
+            }
+            return run.Relaunch("wait 8");
+        }
+
+        public static GameController Game => UnityEngine.Object.FindObjectOfType<GameController>();
+
+        public static IEnumerable<Transform> All => Engine.LoadedRoots().SelectMany(r => r.GetComponentsInChildren<Transform>(true));
+
+        public static bool Active(string name) => All.Any(t => t.name == name && t.gameObject.activeInHierarchy);
+
+        /// <summary>The text of the active text object named name, or null.</summary>
+        public static string Text(string name) {
+            return Engine.LiveComponents().OfType<TMP_Text>().FirstOrDefault(t => t.gameObject.name == name && t.isActiveAndEnabled)?.text;
+        }
+
+        /// <summary>A field of the game's (public or private), as the scene builders set it.</summary>
+        public static T Get<T>(object target, string field) {
+            FieldInfo f = Build.FindField(target.GetType(), field) ?? throw new MissingFieldException(target.GetType().Name, field);
+            return (T)f.GetValue(target);
         }
     }
 }

@@ -54,8 +54,8 @@ namespace Game.Tests {
             // Before the first frame of the next launch, the calendar names another map.
             run.Relaunch();
             Main main = UnityEngine.Object.FindObjectOfType<Main>();
-            MapEntryConfigLibrarySO library = Build.Get<MapEntryConfigLibrarySO>(main, "_mapEntryConfigLibrarySO");
-            MotMCalendarItem item = Build.Get<List<MotMCalendarItem>>(library, "MotMCalendar")[0];
+            MapEntryConfigLibrarySO library = GameRun.Get<MapEntryConfigLibrarySO>(main, "_mapEntryConfigLibrarySO");
+            MotMCalendarItem item = GameRun.Get<List<MotMCalendarItem>>(library, "MotMCalendar")[0];
             MapConfigSO other = ScriptableObject.CreateInstance<MapConfigSO>();
             other.MapID = new MapID("OTHER");
             item.MapOfTheMomentConfig.MapConfig = other;

@@ -8,6 +8,8 @@ using UnityEngine;
 using Xunit;
 
 namespace Game.Tests {
+    using static GameRun;
+
     /// <summary>The map scenes: setting a map up and playing its days (taps at the points of host/Scenes/MapScene.cs).</summary>
     public class MapTests {
         // Taps: shop placeholders at (-3, 1) and (3, 1), their items 3.4 and 2.4 above them in rows of
@@ -44,13 +46,8 @@ namespace Game.Tests {
 
         /// <summary>A launch that resumes the first E1 map at a saved day (quit while playing), with its shops and influencers.</summary>
         private static GameRun Resume(long money, long total, List<ShopModel> shops, InfluencerModel influencer = null, int freeShops = 0) {
-            GameRun run = new GameRun().Boot("wait 1");
-            GameRun.Finish("TUTO01", GameRun.MapOf("TUTO01", 0), GameRun.MapOf("TUTO01", 0).TotalMoneyGoal);
-            MapConfigSO map = GameRun.MapOf("E1", 0);
-            UserDataManager.StartPlayingANewMap(map.MapID);
             List<InfluencerModel> influencers = influencer != null ? new List<InfluencerModel> { influencer } : new List<InfluencerModel>();
-            UserDataManager.UpdateSavedGame("E1", map.MapID, new MapDayModel(1, money, total, 0, freeShops, shops, influencers));
-            return run.Relaunch("wait 8");
+            return GameRun.Resume(0, 0, new MapDayModel(1, money, total, 0, freeShops, shops, influencers));
         }
 
         /// <summary>The open shops of a saved day, on the placeholders in order (None leaves one empty).</summary>
@@ -58,24 +55,11 @@ namespace Game.Tests {
             return shops.Select((s, i) => new ShopModel(i + 1, s.type, s.level)).Where(s => s.ShopType != ShopTypeEnum.None).ToList();
         }
 
-        private static GameController Game => Object.FindObjectOfType<GameController>();
-
         private static MapUICanvasController Canvas => Get<MapUICanvasController>(Game.GetComponent<GameUIController>(), "_mapUICanvasController");
 
         private static ShopController Shop(int id) => Game.ShopPlaceHolders[id - 1].Shop;
 
         private static InfluencerController TheInfluencer => Game.InfluencerPlaceHolders[0].Influencer;
-
-        private static T Get<T>(object target, string field) => Host.Build.Get<T>(target, field);
-
-        /// <summary>The text of the active text object named name, or null.</summary>
-        private static string Text(string name) {
-            return Engine.LiveComponents().OfType<TMP_Text>().FirstOrDefault(t => t.gameObject.name == name && t.isActiveAndEnabled)?.text;
-        }
-
-        private static bool Active(string name) {
-            return Engine.LoadedRoots().SelectMany(r => r.GetComponentsInChildren<Transform>(true)).Any(t => t.gameObject.name == name && t.gameObject.activeInHierarchy);
-        }
 
         private static bool Sounds(string clip) {
             return DeAudioManager.PlayingClips(DeAudioGroupId.FX).Any(c => c.name == clip);

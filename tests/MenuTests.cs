@@ -12,6 +12,8 @@ using UnityEngine.UI;
 using Xunit;
 
 namespace Game.Tests {
+    using static GameRun;
+
     /// <summary>The intro, menu, map-entry, language and credits scenes.</summary>
     public class MenuTests {
         //## Helpers
@@ -43,14 +45,6 @@ namespace Game.Tests {
 
         private static T Find<T>(string name) where T : Component {
             return Obj(name).GetComponent<T>();
-        }
-
-        private static bool Active(string name) {
-            return Obj(name).activeInHierarchy;
-        }
-
-        private static string Text(string name) {
-            return Find<TMP_Text>(name).text;
         }
 
         private static string Scene() {

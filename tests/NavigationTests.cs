@@ -8,6 +8,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests {
+    using static GameRun;
+
     /// <summary>
     /// Keyboard and gamepad: the game's own actions, and the UI actions that the EventSystem's input
     /// module turns into moves and submits on the selection (`press UIHorizontal`, `press -UIVertical`,
@@ -19,23 +21,14 @@ namespace Game.Tests {
 
         /// <summary>A launch that resumes the first E1 map on its day 2 of 3 (day 1 saved, the tutorial entry beaten), with 50 and a free shop.</summary>
         private static GameRun Resume() {
-            GameRun run = new GameRun().Boot("wait 1");
-            GameRun.Finish("TUTO01", GameRun.MapOf("TUTO01", 0), GameRun.MapOf("TUTO01", 0).TotalMoneyGoal);
-            MapConfigSO map = GameRun.MapOf("E1", 0);
-            UserDataManager.StartPlayingANewMap(map.MapID);
-            UserDataManager.UpdateSavedGame("E1", map.MapID, new MapDayModel(0, 50, 50, 0, 1, new List<ShopModel>(), new List<InfluencerModel>()));
-            return run.Relaunch("wait 8");
+            return GameRun.Resume(0, 0, new MapDayModel(0, 50, 50, 0, 1, new List<ShopModel>(), new List<InfluencerModel>()));
         }
-
-        private static GameController Game => Object.FindObjectOfType<GameController>();
 
         private static GameUIController GameUI => Game.GetComponent<GameUIController>();
 
         private static MapUICanvasController Canvas => Get<MapUICanvasController>(GameUI, "_mapUICanvasController");
 
         private static ShopController Shop(int id) => Game.ShopPlaceHolders[id - 1].Shop;
-
-        private static T Get<T>(object target, string field) => Host.Build.Get<T>(target, field);
 
         /// <summary>The map's element that the keyboard has selected, and the element of its browser.</summary>
         private static object Location => Get<object>(Canvas.InGameNavigationController, "_currentElementSelected");
@@ -44,14 +37,8 @@ namespace Game.Tests {
 
         private static string Selected => EventSystem.current.currentSelectedGameObject?.name;
 
-        private static IEnumerable<Transform> All => Engine.LoadedRoots().SelectMany(r => r.GetComponentsInChildren<Transform>(true));
-
-        private static bool Active(string name) => All.Any(t => t.name == name && t.gameObject.activeInHierarchy);
-
         /// <summary>Whether the selection frame (a copy of the visualizer prefab) shows under parent.</summary>
         private static bool Frame(string parent) => All.Any(t => t.name.EndsWith("Frame(Clone)") && t.parent.name == parent && t.gameObject.activeSelf);
-
-        private static string Text(string name) => All.Select(t => t.GetComponent<TMP_Text>()).First(t => t != null && t.name == name).text;
 
         private static string Scene => SceneManager.GetActiveScene().name;
 

@@ -9,6 +9,8 @@ using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Game.Tests {
+    using static GameRun;
+
     /// <summary>The tutorials of the map scenes and the map extras (at the points of host/Scenes/MapExtras.cs).</summary>
     public class TutorialTests {
         private const string Shop1 = "tap -3 1", BuyFirstKind = "tap -4 4.4", Buy = "tap -3 2.4";
@@ -27,7 +29,7 @@ namespace Game.Tests {
                 run.Relaunch("wait 6");
             }
             MapEntryConfigLibrarySO library = ScriptableObjectsManager.MapEntryConfigLibrary;
-            Host.Build.Get<MapOfTheMomentConfigSO>(library, "MapOfTheMoment").CalendarEventType = calendarEvent;
+            Get<MapOfTheMomentConfigSO>(library, "MapOfTheMoment").CalendarEventType = calendarEvent;
             MapConfigSO map = scene == "MAP_MOTM" ? library.MapOfTheMomentMapConfig : GameRun.MapOf("E1", scene == "MAP_A" ? 0 : 2);
             UserDataManager.UpdateSelectedMapEntryID(scene == "MAP_MOTM" ? library.MapOfTheMomentEntryID : "E1");
             UserDataManager.UpdateSelectedMapID(map.MapID);
@@ -41,10 +43,6 @@ namespace Game.Tests {
             string shown = run.Output.Substring(run.Output.LastIndexOf("scenes: "));
             return string.Join("\n", shown.Split('\n').Where(l => l.StartsWith("text ")).Select(l => l.Substring(5)));
         }
-
-        private static IEnumerable<Transform> All => Engine.LoadedRoots().SelectMany(r => r.GetComponentsInChildren<Transform>(true));
-
-        private static bool Active(string name) => All.Any(t => t.name == name && t.gameObject.activeInHierarchy);
 
         private static T Find<T>(string name) where T : Component => All.First(t => t.name == name).GetComponent<T>();
 
