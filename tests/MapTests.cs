@@ -34,14 +34,14 @@ namespace Game.Tests {
 
         //## Helpers
 
-        /// <summary>A first launch, then a new run of the E1 map at index: selected and loaded as the menu does, and its tutorial's intro played (it holds shop editing till then).</summary>
-        private static GameRun NewRun(int index) {
+        /// <summary>A first launch, then a new run of the E1 map at index: selected and loaded as the menu does, and by default its tutorial's intro played (it holds shop editing till then).</summary>
+        private static GameRun NewRun(int index, int seconds = 22) {
             GameRun run = new GameRun().Boot("wait 6");
             MapConfigSO map = GameRun.MapOf("E1", index);
             UserDataManager.UpdateSelectedMapEntryID("E1");
             UserDataManager.UpdateSelectedMapID(map.MapID);
             PersistenceManager.SceneTransitionUIController.TransitionToScene(map.SceneName);
-            return run.Do("wait 22");
+            return run.Do("wait " + seconds);
         }
 
         /// <summary>A launch that resumes the first E1 map at a saved day (quit while playing), with its shops and influencers.</summary>
@@ -76,7 +76,9 @@ namespace Game.Tests {
 
         [Fact]
         public void ANewRunStartsAtNightWithTheMapsFiguresAndIsSaved() {
-            using GameRun run = NewRun(0);
+            using GameRun run = NewRun(0, 2);
+            Assert.Equal("Old Town", Text("MapTitle"));
+            run.Do("wait 20");
             Assert.Equal("MAP_A", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
             Assert.Equal(MapStateEnum.AtNight, Game.MapState);
             Assert.Equal("20", Text("Money"));
@@ -84,7 +86,6 @@ namespace Game.Tests {
             Assert.Equal("3", Text("TotalDays"));
             Assert.Equal("180", Text("Objective"));
             Assert.Equal("1", Text("FreeShopCount"));
-            Assert.Equal("Old Town", Get<TMP_Text>(Canvas.WelcomePanelUIController, "_mapTitleTextField").text);
             Assert.Equal("Night", Snapshot);
             Assert.True(UserDataManager.GameSession_LastPlayedMap.MapID.Equals(GameRun.MapOf("E1", 0).MapID));
             Assert.True(UserDataManager.GameSession_HasQuitWhilePlaying);
@@ -260,6 +261,8 @@ namespace Game.Tests {
             Assert.Null(Text("ShopRevenue1"));
             Assert.Equal("3", Text("ShopRefused1"));
             run.Do("click OccupancyButton");
+            // Each shop was a quarter full on the day's mean.
+            Assert.Equal("Occupancy_MediumLow", All.First(t => t.name == "ShopOccupancy1").GetComponent<SpriteRenderer>().sprite.name);
             Assert.True(Active("ShopOccupancy1"));
             Assert.Equal(MapStateEnum.AtNight, Game.MapState);
 

@@ -114,8 +114,9 @@ namespace Game.Tests {
         [Fact]
         public void CancelLeavesTheLanguagesForTheMenu() {
             using GameRun run = Menu();
-            run.Do("click LanguageButton", "wait 1", "press Cancel", "press UICancel", "wait 1");
-            Assert.Contains("press: no action named 'Cancel'", run.Errors);
+            run.Do("click LanguageButton", "wait 1");
+            Assert.Equal("LanguageSelectionScene", Scene());
+            run.Do("press UICancel", "wait 1");
             Assert.Equal("MenuScene", Scene());
         }
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using TMPro;
 using Rewired;
 
-public class UpgradeShopDetailPopupUIController : MonoBehaviour, IInGameBrowserDetailPopup, IInGameBrowserElementSelectable
+public class UpgradeShopDetailPopupUIController : MonoBehaviour, IInGameBrowserDetailPopup
 {
     [SerializeField] SpriteRenderer _shopIcon;
 	[SerializeField] SpriteRenderer _shopLevelIcon;

@@ -24,6 +24,9 @@ namespace Host {
             assets.PrefabLibrary = Build.Asset<PrefabLibrarySO>("PrefabLibrarySO");
             Prefabs.Fill(assets.PrefabLibrary);
             assets.SpriteLibrary = Build.Asset<SpriteLibrarySO>("SpriteLibrarySO");
+            foreach (string occupancy in new[] { "Low", "MediumLow", "MediumHigh", "High" }) {
+                Build.Set(assets.SpriteLibrary, "_occupancy_" + occupancy, new Sprite { name = "Occupancy_" + occupancy });
+            }
             assets.Audio = CreateAudio();
             assets.CutsceneLibrary = Build.Asset<CutsceneLibrarySO>("CutsceneLibrarySO");
             Prefabs.FillCutscenes(assets.CutsceneLibrary);

@@ -33,7 +33,7 @@ namespace Host {
             new ShopData { Type = ShopTypeEnum.Square, Costs = new[] { 45, 60, 80, 100 }, Revenues = new[] { 14, 16, 18, 20 }, Windows = new[] { 3, 1, 1, 1 }, DismissTime = 3f }
         };
 
-        public static readonly int[] InfluencerCosts = { 20, 15, 25 };
+        private static readonly int[] InfluencerCosts = { 20, 15, 25 };
         private static readonly InfluencerTypeEnum[] InfluencerTypes = { InfluencerTypeEnum.Credit, InfluencerTypeEnum.Sales, InfluencerTypeEnum.Brainwash };
 
         public static void Fill(PrefabLibrarySO library) {

@@ -8,9 +8,9 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.Playables;
 using UnityEngine.UI;
+using static Host.MenuParts;
 
 namespace Host {
     internal static class MapScene {
@@ -246,7 +246,7 @@ namespace Host {
             Host.Build.Set(panel, "_percentTextField", Text("CompletionPercent", go.transform));
             Host.Build.Set(panel, "_currentDayTextField", Text("CurrentDay", go.transform));
             Host.Build.Set(panel, "_totalDayTextField", Text("TotalDays", go.transform));
-            Host.Build.Set(panel, "_objectiveText", Text("ObjectiveLabel", go.transform, "Objective"));
+            Host.Build.Set(panel, "_objectiveText", Text("ObjectiveLabel", go.transform, "map/objective"));
             Host.Build.Set(panel, "_objectiveTextField", Text("Objective", go.transform));
 
             GameObject nightAndDay = Host.Build.UI("Night And Day", go.transform);
@@ -446,12 +446,6 @@ namespace Host {
 
         //## UI parts
 
-        private static Button Button(string name, Transform parent, UnityAction onClick) {
-            Button button = Host.Build.Add<Button>(Host.Build.UI(name, parent));
-            button.onClick.AddListener(onClick);
-            return button;
-        }
-
         /// <summary>
         /// Places a UI part at a local position of the canvas (which stands at the origin), where
         /// keyboard and pad navigation finds it. The parts placed nowhere stand at the origin.
@@ -459,14 +453,6 @@ namespace Host {
         private static T At<T>(T part, float x, float y) where T : Component {
             part.transform.localPosition = new Vector3(x, y, 0f);
             return part;
-        }
-
-        private static TextMeshProUGUI Text(string name, Transform parent, string text = null) {
-            TextMeshProUGUI tmp = Host.Build.Add<TextMeshProUGUI>(Host.Build.UI(name, parent));
-            if (text != null) {
-                tmp.text = text;
-            }
-            return tmp;
         }
     }
 }

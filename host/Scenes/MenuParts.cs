@@ -1,4 +1,4 @@
-// Parts the menu scenes' builders share: a named button wired to its handler, and a text showing
+// Parts the scene builders share: a named button wired to its handler, and a text showing
 // an I2 term.
 using I2.Loc;
 using TMPro;
