@@ -7,9 +7,11 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using DG.DeAudio;
 using StandIn;
 using TMPro;
 using UnityEngine;
+using UnityEngine.Playables;
 using UnityEngine.UI;
 
 namespace Host {
@@ -114,8 +116,23 @@ namespace Host {
                 } else if (c is Text legacy) {
                     text = legacy.text;
                 }
-                if (!string.IsNullOrWhiteSpace(text) && IsVisible((Graphic)c)) {
+                if (!string.IsNullOrWhiteSpace(text) && IsVisible(c)) {
                     _out.WriteLine("text " + c.gameObject.name + ": " + text.Replace("\n", " "));
+                }
+                // The images (one without a sprite shows its colour) and the sprite renderers that show a sprite,
+                // with the sprite's name, and the gauge's fill and the scale where they aren't 1.
+                string sprite = c is Image image ? image.sprite?.name : (c as SpriteRenderer)?.sprite?.name;
+                if ((c is Image || !string.IsNullOrEmpty(sprite)) && IsVisible(c)) {
+                    string line = "image " + c.gameObject.name + (string.IsNullOrEmpty(sprite) ? "" : ": " + sprite);
+                    float fill = c is CustomMaterialImage gauge && gauge.CustomMaterial != null ? gauge.CustomMaterial.GetFloat("_Percent") : 1f;
+                    if (fill != 1f) {
+                        line += string.Format(CultureInfo.InvariantCulture, " fill {0:0.##}", fill);
+                    }
+                    Vector3 scale = c.transform.lossyScale;
+                    if (scale.x != 1f || scale.y != 1f) {
+                        line += string.Format(CultureInfo.InvariantCulture, " scale {0:0.##} {1:0.##}", scale.x, scale.y);
+                    }
+                    _out.WriteLine(line);
                 }
             }
             List<string> buttons = ClickableButtons().Select(b => b.gameObject.name).ToList();
@@ -125,15 +142,31 @@ namespace Host {
                 _out.WriteLine(string.Format(CultureInfo.InvariantCulture, "area {0} in {1} at {2:0.##} {3:0.##}",
                     area.gameObject.name, ParentPath(area.transform), p.x, p.y));
             }
+            foreach (PlayableDirector director in Engine.LiveComponents().OfType<PlayableDirector>().Where(d => d.isActiveAndEnabled && d.state == PlayState.Playing)) {
+                _out.WriteLine("timeline " + director.gameObject.name);
+            }
+            AudioClip music = DeAudioManager.PlayingClips(DeAudioGroupId.MUSIC).LastOrDefault();
+            if (music != null) {
+                _out.WriteLine("music " + music.name);
+            }
+            if (ScriptableObjectsManager.Audio != null && ScriptableObjectsManager.Audio.Mixer.CurrentSnapshot != null) {
+                _out.WriteLine("snapshot " + ScriptableObjectsManager.Audio.Mixer.CurrentSnapshot.name);
+            }
+            if (Camera.main != null) {
+                Vector3 eye = Camera.main.transform.position;
+                _out.WriteLine(string.Format(CultureInfo.InvariantCulture, "camera {0:0.##} {1:0.##} size {2:0.##}", eye.x, eye.y, Camera.main.orthographicSize));
+            }
         }
 
         // Shown on screen: active, enabled, not transparent, not scaled to nothing, and under no
         // transparent CanvasGroup.
-        private static bool IsVisible(Graphic graphic) {
-            if (!graphic.isActiveAndEnabled || graphic.color.a <= 0f) {
+        private static bool IsVisible(Component c) {
+            SpriteRenderer renderer = c as SpriteRenderer;
+            if (renderer != null ? !renderer.enabled || !renderer.gameObject.activeInHierarchy || renderer.color.a <= 0f
+                    : !((Graphic)c).isActiveAndEnabled || ((Graphic)c).color.a <= 0f) {
                 return false;
             }
-            for (Transform t = graphic.transform; t != null; t = t.parent) {
+            for (Transform t = c.transform; t != null; t = t.parent) {
                 CanvasGroup group = t.GetComponent<CanvasGroup>();
                 if (t.localScale.x == 0f || t.localScale.y == 0f || (group != null && group.enabled && group.alpha <= 0f)) {
                     return false;

@@ -292,8 +292,9 @@ namespace Game.Tests {
             }
             run.Do("wait 1");
             Assert.Equal(-1f, camera.transform.position.x, 3);
-            run.Do("press ZoomIn", "wait 0.5");
+            run.Do("press ZoomIn", "wait 0.5", "show");
             Assert.True(camera.orthographicSize < 5f);
+            Assert.Contains("camera -1 0 size 4.9", run.Output);
             run.Do("press ResetCamera", "wait 0.5");
             Assert.Equal(Vector2.zero, (Vector2)camera.transform.position);
             Assert.Equal(5f, camera.orthographicSize);

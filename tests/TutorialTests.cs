@@ -79,6 +79,12 @@ namespace Game.Tests {
 
             run.Do("click PlayButton");
             Assert.False(Active("StartNewDayText"));
+            // At normal speed, the day lasts past its steps at 12 s and 17 s.
+            run.Do("wait 12.5");
+            Assert.Contains("ObserveDupesText: Watch the dupes spend their money.", Seen(run));
+            run.Do("wait 5");
+            Assert.Contains("SuggestAccelerateText: Press play again to speed the day up.", Seen(run));
+            Assert.NotEqual(MapStateEnum.AtNight, Object.FindObjectOfType<GameController>().MapState);
             run.Do("click PlayButton", "wait 1");
             Assert.Contains("EfficiencyText: Faster days, same profits.", Seen(run));
             Assert.False(Active("PlayButtonIndicatorImage"));
@@ -90,7 +96,7 @@ namespace Game.Tests {
             Assert.True(Active("GreenEntranceText"));
 
             // Two days: the second ends the game, lost, which hides the last step.
-            run.Do("click PlayButton", "wait 15");
+            run.Do("click PlayButton", "wait 30");
             Assert.True(Active("Lost Panel"));
             Assert.False(Active("GreenEntranceText"));
         }

@@ -45,7 +45,7 @@ namespace Host {
                 shopPlaceHolders.Add(ShopPlaceHolder(i + 1, ShopPositions[i]));
             }
             InfluencerPlaceHolderController influencerPlaceHolder = InfluencerPlaceHolder(1, InfluencerPosition, InfluencerRadius);
-            WalkerEmitterController emitter = Emitter(shopPlaceHolders, influencerPlaceHolder);
+            WalkerEmitterController emitter = Emitter(shopPlaceHolders, influencerPlaceHolder, sceneName == "MAP_TUTO");
 
             MapUICanvasController canvas = Canvas(sceneName == "MAP_TUTO");
 
@@ -119,7 +119,7 @@ namespace Host {
             return placeHolder;
         }
 
-        private static WalkerEmitterController Emitter(List<ShopPlaceHolderController> shops, InfluencerPlaceHolderController influencer) {
+        private static WalkerEmitterController Emitter(List<ShopPlaceHolderController> shops, InfluencerPlaceHolderController influencer, bool isTutorial) {
             GameObject go = Prefabs.At("Walker Emitter 1", null, EmitterPosition.x, EmitterPosition.y);
             WalkerEmitterController emitter = Host.Build.Add<WalkerEmitterController>(go);
 
@@ -156,10 +156,11 @@ namespace Host {
             Host.Build.Set(emitter, "_gaugeSprite", Prefabs.Sprite("Gauge", details.transform));
             Host.Build.Set(emitter, "_frequencySprite", Prefabs.Sprite("Frequency", details.transform));
 
+            // The tutorial's walkers walk slower: its day at normal speed outlasts its steps at 12 s and 17 s.
             emitter._dailyEmissionConfigs = new List<DailyEmissionConfig>();
             for (int day = 0; day < EmissionDays; day++) {
                 emitter._dailyEmissionConfigs.Add(new DailyEmissionConfig {
-                    Delay = 1f, NbWalkers = 5 + day, Interval = 0.6f, WalkerMoney = 12 + 2 * day, WalkerDebtCapacity = 6, WalkerSpeed = 3f
+                    Delay = 1f, NbWalkers = 5 + day, Interval = 0.6f, WalkerMoney = 12 + 2 * day, WalkerDebtCapacity = 6, WalkerSpeed = isTutorial ? 1f : 3f
                 });
             }
             return emitter;
