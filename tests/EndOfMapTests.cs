@@ -118,7 +118,7 @@ namespace Game.Tests {
 
         [Fact]
         public void TheBackPanelPausesListsTheSavedDaysRestartsFromOneAndQuits() {
-            using GameRun run = Resume(0, 0, (60, 20), (80, 50));
+            using GameRun run = Resume(1, 0, (60, 20), (80, 50));
             // The first shop upgraded (15), which the restart from the last saved day undoes.
             run.Do("tap -3 1", "tap -3 2.4");
             Assert.Equal(1, Game.ShopPlaceHolders[0].Shop.ShopLevel);
@@ -127,9 +127,9 @@ namespace Game.Tests {
             Assert.Equal(0f, Time.timeScale);
             Assert.True(Active("ResumeButton"));
             Assert.Equal(new[] { "1", "2", "3" }, Engine.LiveComponents().OfType<TMP_Text>().Where(t => t.gameObject.name == "SavedDayNumber").Select(t => t.text).OrderBy(t => t));
-            Assert.Equal(new[] { "3", "80", "50", "27" }, new[] { Text("SelectedDayNumber"), Text("SelectedDayMoney"), Text("SelectedDayTotalMoney"), Text("SelectedDayPercent") });
+            Assert.Equal(new[] { "3", "80", "50", "12" }, new[] { Text("SelectedDayNumber"), Text("SelectedDayMoney"), Text("SelectedDayTotalMoney"), Text("SelectedDayPercent") });
             run.Do("click PreviousDayButton", "wait 1");
-            Assert.Equal(new[] { "2", "60", "20", "11" }, new[] { Text("SelectedDayNumber"), Text("SelectedDayMoney"), Text("SelectedDayTotalMoney"), Text("SelectedDayPercent") });
+            Assert.Equal(new[] { "2", "60", "20", "5" }, new[] { Text("SelectedDayNumber"), Text("SelectedDayMoney"), Text("SelectedDayTotalMoney"), Text("SelectedDayPercent") });
             run.Do("click PreviousDayButton", "wait 1");
             Assert.Equal(new[] { "1", "20", "0", "0" }, new[] { Text("SelectedDayNumber"), Text("SelectedDayMoney"), Text("SelectedDayTotalMoney"), Text("SelectedDayPercent") });
 
@@ -143,6 +143,13 @@ namespace Game.Tests {
             Assert.Equal(0, Game.ShopPlaceHolders[0].Shop.ShopLevel);
             Assert.Equal("80", Text("Money"));
             Assert.Equal("3", Text("CurrentDay"));
+
+            // A day later the list has grown at the same scroll position: the panel shows the new day, which Restart rebuilds.
+            run.Do("click PlayButton", "wait 25", "click BackButton", "wait 1");
+            Assert.Equal("4", Text("SelectedDayNumber"));
+            string money = Text("SelectedDayMoney");
+            run.Do("click RestartButton", "wait 2");
+            Assert.Equal(new[] { "4", money }, new[] { Text("CurrentDay"), Text("Money") });
 
             run.Do("click BackButton", "wait 1", "click QuitButton", "wait 3");
             Assert.Equal("MenuScene", Scene);
@@ -199,6 +206,16 @@ namespace Game.Tests {
             run.Do("click PlayButton", "wait 1");
             Assert.Equal(best, Text("Map1Best"));
             Assert.True(Active("Map1Completed"));
+        }
+
+        [Fact]
+        public void TheWinPanelOfTheMapOfTheMomentShowsItsMissingMoneyGoalAsInfinite() {
+            using GameRun run = new GameRun().Boot("wait 1");
+            Finish("TUTO01", MapOf("TUTO01", 0), MapOf("TUTO01", 0).TotalMoneyGoal);
+            run.Relaunch("wait 6", "click MapOfTheMomentButton", "wait 1", "click PlayMotMButton", "wait 30", "tap -3 1", "tap -3 3.4", "tap -3 2.4",
+                "click PlayButton", "wait 25", "click PlayButton", "wait 25", "click PlayButton", "wait 30");
+            Assert.True(Active("Won Panel"));
+            Assert.Equal("∞", Text("WonMoneyGoal"));
         }
 
         //## Rules

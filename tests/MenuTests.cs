@@ -109,6 +109,13 @@ namespace Game.Tests {
 
             run.Do("wait 1", "click BackButton", "wait 1");
             Assert.Equal("MenuScene", Scene());
+
+            // The choice is kept for the next launch.
+            run.Relaunch("wait 6", "click InfoButton", "wait 1");
+            Assert.Equal("Fait par une petite équipe", Text("TeamText"));
+            run.Do("click SkipButton", "wait 1", "click LanguageButton", "wait 1");
+            Assert.True(Obj("Check", "French").activeSelf);
+            Assert.False(Obj("Check", "English").activeSelf);
         }
 
         [Fact]

@@ -164,7 +164,8 @@ public class WonAnimationPanelUIController : MonoBehaviour
 		_nextMilestonePanel.SetActive(false);
 		_scoresPanel.SetActive(true);
 
-		_totalMoneyGoalTextField.text = DataHelper.FormatMoney(totalMoneyGoal);
+		// A map without a money goal passes -1, shown as the completion panel does.
+		_totalMoneyGoalTextField.text = totalMoneyGoal > 0 ? DataHelper.FormatMoney(totalMoneyGoal) : "∞";
 
 		// Starts at "0". The real amount is scrambled in after the delay.
 		_currentTotalMoneyTextField.text = "0";

@@ -3,7 +3,8 @@
 // first line is "Term<TAB>Language1<TAB>Language2..." (e.g. Term, English, French), second line
 // "Code<TAB>en<TAB>fr...", then one term a line. In a cell, "\n" stands for a line break, "\t" for
 // a tab and "\\" for a backslash; an empty cell is a missing translation. The file is read once,
-// when first needed, from I2Languages.tsv next to the program. The first language is the default one.
+// when first needed in a run, from I2Languages.tsv next to the program. The first language is the
+// default one. The chosen language is kept in PlayerPrefs (key "Language"), and a run starts with it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,6 +14,8 @@ using UnityEngine;
 
 namespace I2.Loc {
     public static class LocalizationManager {
+        private const string LanguageKey = "Language";
+
         private static readonly List<string> s_languages = new List<string>();
         private static readonly List<string> s_codes = new List<string>();
         // term -> translations, in the order of s_languages (null where missing)
@@ -21,8 +24,8 @@ namespace I2.Loc {
         private static int s_current;
 
         static LocalizationManager() {
-            // A new run starts in the default language, as the terms file gives it.
-            Engine.Resetting += () => s_current = 0;
+            // A new run loads again, in the language kept in PlayerPrefs.
+            Engine.Resetting += () => s_loaded = false;
         }
 
         //#######################
@@ -42,6 +45,7 @@ namespace I2.Loc {
                     return;
                 }
                 s_current = index;
+                PlayerPrefs.SetString(LanguageKey, value);
                 LocalizeAll();
             }
         }
@@ -134,9 +138,7 @@ namespace I2.Loc {
                 }
                 s_terms[cells[0]] = translations;
             }
-            if (s_current >= s_languages.Count) {
-                s_current = 0;
-            }
+            s_current = Math.Max(0, s_languages.IndexOf(PlayerPrefs.GetString(LanguageKey)));
         }
 
         private static string Unescape(string cell) {
