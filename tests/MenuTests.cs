@@ -97,7 +97,7 @@ namespace Game.Tests {
         [Fact]
         public void ChoosingALanguageMakesItCurrentAndMovesTheCheckThenBackReturnsToTheMenu() {
             using GameRun run = Menu();
-            run.Do("click LanguageButton", "wait 1");
+            run.Do("click LanguageButton", "click LanguageButton", "wait 1");
             Assert.Equal("LanguageSelectionScene", Scene());
             Assert.True(Obj("Check", "English").activeSelf);
             Assert.False(Obj("Check", "French").activeSelf);
@@ -148,7 +148,9 @@ namespace Game.Tests {
         [Fact]
         public void SkipOrUICancelLeavesTheCreditsWithoutTheAchievement() {
             using GameRun run = Menu();
-            run.Do("click InfoButton", "wait 1", "click SkipButton", "wait 1");
+            run.Do("click InfoButton", "click InfoButton", "wait 1");
+            Assert.Equal("Credits", Scene());
+            run.Do("click SkipButton", "click SkipButton", "wait 1");
             Assert.Equal("MenuScene", Scene());
 
             run.Do("click InfoButton", "wait 1", "press UICancel", "wait 1");

@@ -140,8 +140,9 @@ namespace StandIn {
             QuitRequested = true;
         }
 
-        /// <summary>Sends OnApplicationQuit to every script, then destroys every object, as Unity does at exit.</summary>
+        /// <summary>Sends OnApplicationQuit to every script, then destroys every object, as Unity does at exit; no coroutine resumes.</summary>
         public static void Shutdown() {
+            Coroutines.Clear();
             foreach (Behaviour b in new List<Behaviour>(s_behaviours)) {
                 if (!b._destroyed) {
                     Messages.Send(b, Messages.OnApplicationQuit);
@@ -225,8 +226,14 @@ namespace StandIn {
             s_sceneOps.Add(new SceneOp { Name = name, Mode = mode, Op = op });
         }
 
-        internal static void RequestUnload(SceneData scene, AsyncOperation op) {
+        /// <summary>Queues an unload; refuses the last loaded scene, as Unity does (an error, no operation).</summary>
+        internal static bool RequestUnload(SceneData scene, AsyncOperation op) {
+            if (s_scenes.Count == 1 && s_scenes[0] == scene) {
+                Debug.LogError("Unloading the last loaded scene '" + scene.Name + "' is not supported: load another scene instead.");
+                return false;
+            }
             s_sceneOps.Add(new SceneOp { Unload = scene, Op = op });
+            return true;
         }
 
         private static void ProcessSceneOps() {

@@ -54,8 +54,7 @@ namespace UnityEngine.SceneManagement {
 
         public static AsyncOperation UnloadSceneAsync(Scene scene) {
             AsyncOperation op = new AsyncOperation();
-            Engine.RequestUnload(scene._data, op);
-            return op;
+            return Engine.RequestUnload(scene._data, op) ? op : null;
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName) {
