@@ -134,6 +134,9 @@ namespace Host {
                     }
                     _out.WriteLine(line);
                 }
+                if (c is Animator animator && animator.isActiveAndEnabled && animator.CurrentState != null) {
+                    _out.WriteLine("animator " + c.gameObject.name + ": " + animator.CurrentState);
+                }
             }
             List<string> buttons = ClickableButtons().Select(b => b.gameObject.name).ToList();
             _out.WriteLine("buttons: " + string.Join(", ", buttons));

@@ -174,7 +174,8 @@ namespace Game.Tests {
             using GameRun run = Menu((0, 90));
             Assert.Equal("Old Town", Text("EntryTitle"));
             Assert.True(Find<Image>("Playable").enabled);
-            Assert.Equal(new Vector3(1f, 0.5f, 1f), Obj("Gauge", "Preview1").transform.localScale);
+            run.Do("show");
+            Assert.Contains("image Preview1\nimage Gauge scale 1 0.5\n", run.Output.Replace("\r", ""));
             Assert.True(Active("Preview3") && Active("MotMPreview"));
 
             run.Do("click PreviousButton", "wait 1");
@@ -284,7 +285,8 @@ namespace Game.Tests {
             Assert.Equal("1 200", Text("Map1Best"));
             Assert.True(Active("Map1Completed"));
             Assert.Equal("25", Text("Map2Percent"));
-            Assert.Equal("EntryMapPlayButtonLockedAnimation", Find<Animator>("Map3PlayAnimator").CurrentState);
+            run.Do("show");
+            Assert.Contains("animator Map3PlayAnimator: EntryMapPlayButtonLockedAnimation", run.Output);
             Assert.Equal("PlayMap2Button", EventSystem.current.currentSelectedGameObject.name);
 
             run.Do("click PlayMap3Button", "wait 1");

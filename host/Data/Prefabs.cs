@@ -236,7 +236,9 @@ namespace Host {
         public static GameObject PathTrailMarker() {
             return Engine.Prefab("Path Trail Marker", go => {
                 PathTrailMarkerController marker = go.AddComponent<PathTrailMarkerController>();
-                Build.Set(marker, "_spriteRenderer", go.AddComponent<SpriteRenderer>());
+                SpriteRenderer sprite = go.AddComponent<SpriteRenderer>();
+                sprite.sprite = new Sprite { name = "Trail" };
+                Build.Set(marker, "_spriteRenderer", sprite);
             });
         }
 

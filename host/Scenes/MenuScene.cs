@@ -100,7 +100,7 @@ namespace Host {
             PreviewMapCompletionPanelUIController preview = Host.Build.Add<PreviewMapCompletionPanelUIController>(go);
             Host.Build.Set(preview, "_bg", Host.Build.Add<Image>(go));
             Host.Build.Set(preview, "_completedImage", MenuParts.Image("Completed", go.transform));
-            Host.Build.Set(preview, "_gaugePanel", Host.Build.UI("Gauge", go.transform).transform);
+            Host.Build.Set(preview, "_gaugePanel", MenuParts.Image("Gauge", go.transform).transform);
             return preview;
         }
 
