@@ -99,12 +99,6 @@ namespace Game.Tests {
 
         [Fact]
         public void ALossAtTheLastDayShowsTheLostPanelThenRetryOpensTheBackPanel() {
-            // A quit while the lost panel waits: nothing of the game runs after it.
-            using (GameRun quit = Resume(0, 0, (60, 20), (70, 40))) {
-                quit.Do("click PlayButton", "wait 25");
-                quit.Quit();
-                Assert.DoesNotContain("Exception", quit.Output);
-            }
             using GameRun run = Resume(0, 0, (60, 20), (70, 40));
             run.Do("click PlayButton", "wait 25");
             Assert.True(Active("Lost Panel"));

@@ -99,6 +99,9 @@ namespace Game.Tests {
             run.Do("click PlayButton", "wait 30");
             Assert.True(Active("Lost Panel"));
             Assert.False(Active("GreenEntranceText"));
+            // A quit while the lost panel waits: nothing of the game runs after it.
+            run.Quit();
+            Assert.DoesNotContain("Exception", run.Output);
         }
 
         [Theory]
