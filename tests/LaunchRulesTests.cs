@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -40,6 +41,8 @@ namespace Game.Tests {
             Assert.Equal("EARLIER", Calendar((previousMonth, 28, "EARLIER"), (nextMonth, 5, "LATER")).MapOfTheMomentMapConfig.MapID.ID);
             // Back over the months, past January to December, until the year wraps round.
             Assert.Equal("LATER", Calendar((nextMonth, 5, "LATER")).MapOfTheMomentMapConfig.MapID.ID);
+            // An empty calendar names none (the search for an earlier month ends).
+            Assert.Null(Calendar().MapOfTheMomentMapConfig);
         }
 
         [Fact]
@@ -115,6 +118,13 @@ namespace Game.Tests {
             File.WriteAllText(run.PathOf("broken.bin"), "not a save");
             Assert.Null(SaveGameHelper.Load<Vrs>(SaveGameFormat.Binary, SaveGameContainer.File, "broken.bin"));
             Assert.Contains("Error:", run.Output);
+
+            // A file that names another type than the save's is refused before that type is made.
+            using (FileStream file = File.Create(run.PathOf("other.bin"))) {
+                new BinaryFormatter().Serialize(file, new List<int> { 1 });
+            }
+            Assert.Null(SaveGameHelper.Load<Vrs>(SaveGameFormat.Binary, SaveGameContainer.File, "other.bin"));
+            Assert.Contains("Type not allowed in a save: System.Collections.Generic.List", run.Output);
         }
     }
 }

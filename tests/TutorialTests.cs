@@ -151,6 +151,14 @@ namespace Game.Tests {
             run.Do("wait 5");
             string achievement = "(AchievementManager) Map001Souvenir not sent: the store has no achievements";
             Assert.Single(run.Output.Split('\n'), l => l.Contains(achievement));
+
+            // Closed, then played and shown again: the panel comes back where it was shown first.
+            Vector3 shownAt = Find<Transform>("Souvenir Panel").position;
+            run.Do("click SouvenirCloseButton", "wait 1");
+            Assert.False(Active("Souvenir Panel"));
+            run.Do(Souvenir, "wait 12");
+            Assert.True(Active("Souvenir Panel"));
+            Assert.True(Vector3.Distance(shownAt, Find<Transform>("Souvenir Panel").position) < 0.01f);
         }
 
         [Fact]

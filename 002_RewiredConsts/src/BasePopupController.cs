@@ -13,6 +13,8 @@ public class BasePopupController : MonoBehaviour
     {
       _canvasGroup = GetComponent<CanvasGroup>();
     }
+    _canvasGroup.DOKill();
+    transform.DOKill();
     _canvasGroup.alpha = 0.0f;
     _canvasGroup.DOFade(1f, 0.15f).SetUpdate(true);
     transform.localScale = Vector3.one * 0.8f;
@@ -25,6 +27,8 @@ public class BasePopupController : MonoBehaviour
     {
       _canvasGroup = GetComponent<CanvasGroup>();
     }
+    _canvasGroup.DOKill();
+    transform.DOKill();
     _canvasGroup.alpha = 1f;
     _canvasGroup.DOFade(0.0f, 0.15f).SetUpdate(true);
     transform.localScale = Vector3.one;

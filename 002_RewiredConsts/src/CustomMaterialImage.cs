@@ -9,8 +9,11 @@ public class CustomMaterialImage : Image {
     public Material CustomMaterial { get { return _customMaterial; } }
 
     public override Material GetModifiedMaterial(Material baseMaterial) {
+        if (_customMaterial != null) {
+            Destroy(_customMaterial);
+        }
         _customMaterial = new Material(baseMaterial);
-        base.GetModifiedMaterial(baseMaterial).CopyPropertiesFromMaterial(_customMaterial);
+        _customMaterial.CopyPropertiesFromMaterial(base.GetModifiedMaterial(baseMaterial));
         return _customMaterial;
     }
 }

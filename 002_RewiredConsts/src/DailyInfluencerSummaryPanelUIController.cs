@@ -52,7 +52,7 @@ public class DailyInfluencerSummaryPanelUIController : MonoBehaviour
 	public void AnimateHide(float duration = 0.3f)
 	{
 		this.DoKillAnyAnimation();
-		this._loanCanvasGroup.DOFade(0f, 0.4f);
+		this._loanCanvasGroup.DOFade(0f, duration);
 	}
 
 	public void ResetAndHide()

@@ -77,7 +77,7 @@ public class DailySummaryCapsuleUIController : MonoBehaviour
         // Four yoyo loops of 0.4s (1.6s) move the arrow out and back twice. This is not awaited,
         // so it runs while the total counts.
         _towardImage.transform.DOLocalMoveX(15f, 0.4f).SetLoops(4, LoopType.Yoyo);
-        yield return _totalMoneyTextField.DOText(currentTotalMoney.ToString(), 0.6f, false, ScrambleMode.Numerals).WaitForCompletion();
+        yield return _totalMoneyTextField.DOText(DataHelper.FormatMoney(currentTotalMoney), 0.6f, false, ScrambleMode.Numerals).WaitForCompletion();
         // The star is highlighted on any improvement, but the sound plays only when an earlier
         // best existed.
         if (currentTotalMoney > previousBestTotalMoney)
@@ -138,7 +138,7 @@ public class DailySummaryCapsuleUIController : MonoBehaviour
         
         DoKillAnyAnimation();
         
-        transform.DOScaleX(0f, 0.2f).SetEase(Ease.OutSine);
+        transform.DOScaleX(0f, duration).SetEase(Ease.OutSine);
     }
     
     public void ResetAndHide()

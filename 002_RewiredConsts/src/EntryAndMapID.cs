@@ -34,7 +34,7 @@ public class EntryAndMapID : IEquatable<EntryAndMapID>
             return false;
         }
 
-        return EntryID == other.EntryID && MapID.Equals(other.MapID);
+        return EntryID == other.EntryID && (MapID?.Equals(other.MapID) ?? other.MapID is null);
     }
 
     public override int GetHashCode()

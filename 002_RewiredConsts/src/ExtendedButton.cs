@@ -48,6 +48,9 @@ public class ExtendedButton : Button {
 
     public override void OnPointerUp(PointerEventData eventData) {
         base.OnPointerUp(eventData);
+        if (eventData.button != PointerEventData.InputButton.Left) {
+            return;
+        }
         //Squish animation
         transform.localScale = _normalScale;
     }

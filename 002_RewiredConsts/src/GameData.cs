@@ -156,7 +156,10 @@ public class GameData
             {
                 if (other.ShouldAskForReview == true)
                 {
-                    UpdateShouldAskForReview(true);
+                    if (UpdateShouldAskForReview(true))
+                    {
+                        something_done = true;
+                    }
                 }
             }
         }

@@ -112,14 +112,14 @@ public static class GameObjectExtensionMethods
         if (spr != null)
         {
             spr.sortingLayerName = sortingLayerName;
+        }
 
-            // Iterate through children to
-            foreach(Transform child in parent.transform)
-            {
-                // I said iterate recursively!!
-                SetGameObjectSortingLayerRecursively(child.gameObject, sortingLayerName);
-            }
-        }        
+        // Iterate through children to
+        foreach(Transform child in parent.transform)
+        {
+            // I said iterate recursively!!
+            SetGameObjectSortingLayerRecursively(child.gameObject, sortingLayerName);
+        }
     }
 
 
@@ -255,5 +255,11 @@ public static class GameObjectExtensionMethods
             t += Time.deltaTime / duration;
             yield return null;
         }
+
+        for (int v = 0; v < vertices.Length; v++)
+        {
+            colors[v] = endColor;
+        }
+        mesh.colors = colors;
     }
 }

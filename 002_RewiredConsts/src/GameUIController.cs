@@ -266,7 +266,7 @@ public class GameUIController : MonoBehaviour
                 var zoomDelta = distance - previousDistance;
                 if (!_wasCameraZoomingLastFrame)
                 {
-                    if (zoomDelta > ScriptableObjectsManager.Settings.MinDistanceForZooming)
+                    if (Mathf.Abs(zoomDelta) > ScriptableObjectsManager.Settings.MinDistanceForZooming)
                     {
                         _wasCameraPanningLastFrame = false;
                         _wasCameraZoomingLastFrame = true;

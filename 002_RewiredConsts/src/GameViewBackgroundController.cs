@@ -123,13 +123,14 @@ public class GameViewBackgroundController : MonoBehaviour
             foreach (ParticleSystem ps in _particleSystemsToTintAtNight)
             {
                 ParticleSystem.MainModule psMain = ps.main;
+                ps.DOKill();
                 DOTween.To(() =>
                     {
                         return psMain.startColor.color;
                     },
                     x => psMain.startColor = x,
                     _backgroundDayColor, ScriptableObjectsManager.Settings.DayColorBackgroundGradientDuration
-                );
+                ).SetTarget(ps);
             }
         }
         
@@ -203,13 +204,14 @@ public class GameViewBackgroundController : MonoBehaviour
             foreach (ParticleSystem ps in _particleSystemsToTintAtNight)
             {
                 ParticleSystem.MainModule psMain = ps.main;
+                ps.DOKill();
                 DOTween.To(() =>
                     {
                         return psMain.startColor.color;
                     },
                     x => psMain.startColor = x,
-                    _backgroundNightColor, ScriptableObjectsManager.Settings.DayColorBackgroundGradientDuration
-                );
+                    _backgroundNightColor, ScriptableObjectsManager.Settings.NightColorBackgroundGradientDuration
+                ).SetTarget(ps);
             }
         }
         
@@ -268,6 +270,7 @@ public class GameViewBackgroundController : MonoBehaviour
             foreach (ParticleSystem ps in _particleSystemsToTintAtNight)
             {
                 ParticleSystem.MainModule psMain = ps.main;
+                ps.DOKill();
                 psMain.startColor = _backgroundNightColor;
             }
         }

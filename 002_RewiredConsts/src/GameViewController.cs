@@ -70,12 +70,12 @@ public class GameViewController : MonoBehaviour
         if (dest.y <= _cameraBoundsY.x)
         {
             isOutOfBounds = true;
-            distanceOutOfBounds = _cameraBoundsY.x - dest.y;
+            distanceOutOfBounds = Mathf.Max(distanceOutOfBounds, _cameraBoundsY.x - dest.y);
         }
         else if (dest.y >= _cameraBoundsY.y)
         {
             isOutOfBounds = true;
-            distanceOutOfBounds = dest.y - _cameraBoundsY.y;
+            distanceOutOfBounds = Mathf.Max(distanceOutOfBounds, dest.y - _cameraBoundsY.y);
         }
 
         if (isOutOfBounds)

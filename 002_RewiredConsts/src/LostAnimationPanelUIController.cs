@@ -197,7 +197,7 @@ public class LostAnimationPanelUIController : MonoBehaviour
 
 		// SetUpdate(true) plays these tweens on unscaled time, so they still run when timeScale is
 		// 0.
-		_currentTotalMoneyTextField.DOText(currentTotalMoney.ToString(), 0.6f, false, ScrambleMode.Numerals).SetUpdate(true).SetDelay(delay);
+		_currentTotalMoneyTextField.DOText(DataHelper.FormatMoney(currentTotalMoney), 0.6f, false, ScrambleMode.Numerals).SetUpdate(true).SetDelay(delay);
 
 		// Star effects start once the scramble has finished: 4 + 0.6 = 4.6 s.
 		delay += 0.6f;

@@ -92,6 +92,7 @@ public class BaseMapSpecials : MonoBehaviour
         if (_director != null)
         {
             _director.gameObject.SetActive(true);
+            _director.stopped -= DirectorToStart_stopped;
             _director.stopped += DirectorToStart_stopped;
             _director.Play();
         }
@@ -122,7 +123,10 @@ public class BaseMapSpecials : MonoBehaviour
 
         _isPlayingSouvenirAnimation = false;
 
-        _director.gameObject.SetActive(false);
+        if (_director != null)
+        {
+            _director.gameObject.SetActive(false);
+        }
     }
 }
 

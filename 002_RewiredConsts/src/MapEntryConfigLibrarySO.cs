@@ -115,7 +115,7 @@ public class MapEntryConfigLibrarySO : ScriptableObject
 
     public bool ContainsMapID(MapID mapID, bool searchInMapOfTheMoment = true)
     {
-        return _mapEntryConfigs.Exists(e => e.MilestonedMaps.Exists(f => f.MapID.Equals(mapID))) || (searchInMapOfTheMoment && MapOfTheMomentMapConfig.MapID.Equals(mapID));
+        return _mapEntryConfigs.Exists(e => e.MilestonedMaps.Exists(f => f.MapID.Equals(mapID))) || (searchInMapOfTheMoment && MapOfTheMomentMapConfig != null && MapOfTheMomentMapConfig.MapID.Equals(mapID));
     }
  
     public MapConfigSO GetMapConfigFromEntryAndMapIDs(string entryID, MapID mapID, bool searchInMapOfTheMoment = true)
@@ -176,7 +176,7 @@ public class MapEntryConfigLibrarySO : ScriptableObject
             return 0;
         };
 
-        while (searchForCurrentMapOfTheMoment)
+        while (searchForCurrentMapOfTheMoment && MotMCalendar.Count > 0)
         {
             int dayIndex = TryToGetBiggestDayForCurrentMonth();
             if (dayIndex > 0)
@@ -211,10 +211,10 @@ public class MapEntryConfigLibrarySO : ScriptableObject
     public MotMCalendarItem GetNextMapOfTheMomentCalendarItem(System.DateTime today)
     {
         MotMCalendarItem calendarItem = MotMCalendar.FirstOrDefault(item => item.Month == today.Month && item.Day > today.Day);
-        if(calendarItem == null)
+        for(int monthsAhead = 1; calendarItem == null && monthsAhead <= 12; monthsAhead++)
         {
-            int nextMonth = today.AddMonths(1).Month;
-            calendarItem = MotMCalendar.First(item => item.Month == nextMonth);
+            int nextMonth = today.AddMonths(monthsAhead).Month;
+            calendarItem = MotMCalendar.FirstOrDefault(item => item.Month == nextMonth);
         }
         return calendarItem;
     }

@@ -176,6 +176,11 @@ public class MapUICanvasController : MonoBehaviour
             MoneyPanelUIController.gameObject.transform.DOMoveX(_originalMoneyPanelPosX + offXMax, 0f);
             FreeShopPanelUIController.gameObject.transform.DOMoveX(_originalFreeShopPanelPosX + offXMax, 0f);
         }
+        else
+        {
+            MoneyPanelUIController.gameObject.transform.DOMoveX(_originalMoneyPanelPosX, 0f);
+            FreeShopPanelUIController.gameObject.transform.DOMoveX(_originalFreeShopPanelPosX, 0f);
+        }
     }
 
     #endregion

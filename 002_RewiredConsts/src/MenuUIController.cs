@@ -446,6 +446,8 @@ public class MenuUIController : MonoBehaviour
       // Opens the platform's native achievements UI.
       PersistenceManager.AchievementManager.DisplayNativeUI();
     }
+    else
+      PersistenceManager.SoundManager.PlayNegativeSound();
   }
 
   public void OnInfoButtonClick()

@@ -40,6 +40,8 @@ public class PassGrabTextureToMatHelper : MonoBehaviour
         tex.ReadPixels(new Rect(0, 0, width, height), 0, 0);
         tex.Apply();
         cam.targetTexture = null;
+        RenderTexture.active = null;
+        Destroy(rt);
 
         Shader.SetGlobalTexture("_RenderTexture", tex);
     }

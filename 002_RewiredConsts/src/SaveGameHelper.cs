@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 
@@ -169,6 +170,7 @@ public static class SaveGameHelper
                 if(format == SaveGameFormat.Binary)
                 {
                     BinaryFormatter bf = new BinaryFormatter();
+                    bf.Binder = new SaveGameBinder<T>();
 
                     using(FileStream fs = new FileStream(savePath, FileMode.Open))
                     {
@@ -197,6 +199,7 @@ public static class SaveGameHelper
                     byte[] b = Convert.FromBase64String(serializeP);
 
                     BinaryFormatter br = new BinaryFormatter();
+                    br.Binder = new SaveGameBinder<T>();
                     using(MemoryStream ms = new MemoryStream(b))
                         resultClass = (T)br.Deserialize(ms); 
                 }
@@ -317,6 +320,7 @@ public static class SaveGameHelper
             byte[] b = Convert.FromBase64String(data);
 
             BinaryFormatter br = new BinaryFormatter();
+            br.Binder = new SaveGameBinder<T>();
             using(MemoryStream ms = new MemoryStream(b))
                 return  (T)br.Deserialize(ms); 
         }
@@ -326,5 +330,23 @@ public static class SaveGameHelper
             throw new Exception("format unknown");
 
         #endregion
+    }
+
+    /// <summary>
+    /// A binary save holds T, the classes derived from it and the classes declared inside those:
+    /// any other type named in the file stops the load before it is made
+    /// </summary>
+    private class SaveGameBinder<T> : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = typeof(T).Assembly.GetType(typeName);
+            for(Type owner = type; owner != null; owner = owner.DeclaringType)
+            {
+                if(typeof(T).IsAssignableFrom(owner))
+                    return type;
+            }
+            throw new SerializationException("Type not allowed in a save: " + typeName);
+        }
     }
 }

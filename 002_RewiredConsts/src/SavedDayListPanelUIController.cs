@@ -218,7 +218,7 @@ public class SavedDayListPanelUIController : MonoBehaviour
 
   public void OnMoveToPreviousButtonClick()
   {
-    int targetIndex = Mathf.Clamp(_currentSelectedIndex - 1, 0, _savedDayItems.Length - 1);
+    int targetIndex = Mathf.Clamp(_currentSelectedIndex - 1, 0, _savedDayItems.Length - 3);
     ForceScrollToSelectedIndex(targetIndex);
   }
 

@@ -49,6 +49,7 @@ public class SelectedSavedDayPanelUIController : MonoBehaviour
         if (mapConfig.HasMoneyGoal)
         {
             _totalMoneyGoal = mapConfig.TotalMoneyGoal;
+            _completionPercentPanel.SetActive(true);
         }
         else
         {

@@ -25,6 +25,7 @@ public class SoftwareCursor : MonoBehaviour
     /// </summary>
     private void OnEnable()
     {
+        _animationIsRunning = false;
         Cursor.SetCursor(_normalCursor.cursorTexture, _normalCursor.hotSpot, CursorMode.ForceSoftware);
     }
 

@@ -36,7 +36,7 @@ public class SouvenirPanelUIController : MonoBehaviour
 	void Hide()
 	{
 		Vector2 offset = new Vector3(80f, 10f);
-		transform.DOBlendableMoveBy(offset, 0.2f).OnComplete(() => gameObject.SetActive(false));
+		transform.DOBlendableMoveBy(offset, 0.2f).OnComplete(() => { gameObject.SetActive(false); transform.position -= (Vector3)offset; });
 	}
 
 	public void OnButtonClick()

@@ -32,7 +32,7 @@ public class StoreManager : MonoBehaviour
     public void TryAuthenticate()
     {
         DebugHelper.Log("StoreManager TryAuthenticate");
-        _isAuthenticated = true;
+        RaiseOnAuthenticateEvent(true);
     }
 
     public void Exit() { _isAuthenticated = false; }

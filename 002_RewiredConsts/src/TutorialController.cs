@@ -228,6 +228,7 @@ public class TutorialController : MonoBehaviour, ITutorialController
         _availableMoneyIndicatorImage.DOKill(false);
         _profitsText.DOKill(false);
         _walkerEmergingText.DOKill(false);
+        _walkerEmergingIndicatorImage.DOKill(false);
         _placeShopText.DOKill(false);
         _nicknameFootnoteText.DOKill(false);
         _freeshopFootnoteText.DOKill(false);

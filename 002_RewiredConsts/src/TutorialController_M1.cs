@@ -160,6 +160,7 @@ public class TutorialController_M1 : MonoBehaviour, ITutorialController
             
             delay += 1.6f;
 
+            _entranceOrderText.GetComponent<Localize>().OnLocalize(true);
             int entranceOrderTextLength = _entranceOrderText.text.Length;
             float durationOrderTextEntrance = 2.5f;
 

@@ -135,8 +135,10 @@ public class WalkerEmitterController : MonoBehaviour, IInGameElementSelectable
 
 			WalkerController nextWalker = WalkerPool.Current.GetNextUseableWalker ();
 
-			nextWalker.Setup (_setupMoney, _setupDebtCapacity, _setupSpeed, _pathController);
-			nextWalker.StartWalking ();
+			if (nextWalker != null) {
+				nextWalker.Setup (_setupMoney, _setupDebtCapacity, _setupSpeed, _pathController);
+				nextWalker.StartWalking ();
+			}
 
 			//set property block
 			_emissionPercentIndicatorMeshRenderer.GetPropertyBlock (_emissionPercentIndicatorMaterialPropertyBlock); //update propertyBlock

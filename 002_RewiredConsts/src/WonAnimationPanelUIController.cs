@@ -185,7 +185,7 @@ public class WonAnimationPanelUIController : MonoBehaviour
 
 		float delay = 4; // Time to wait that the cutscene lands
 
-		_currentTotalMoneyTextField.DOText(currentTotalMoney.ToString(), 0.6f, false, ScrambleMode.Numerals).SetUpdate(true).SetDelay(delay);
+		_currentTotalMoneyTextField.DOText(DataHelper.FormatMoney(currentTotalMoney), 0.6f, false, ScrambleMode.Numerals).SetUpdate(true).SetDelay(delay);
 
 		delay += 0.6f;
 

@@ -35,6 +35,12 @@ namespace DG.Tweening {
             return t;
         }
 
+        /// <summary>The target a kill by target (DOKill, DOTween.Kill) finds the tween by.</summary>
+        public static T SetTarget<T>(this T t, object target) where T : Tween {
+            t._target = target;
+            return t;
+        }
+
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween {
             t._onComplete = action;
             return t;
