@@ -5,8 +5,8 @@ using UnityEngine.UI;
 
 public class BackPanelUIController : MonoBehaviour
 {
-    private const int BackNavigationLeftAction = 26;
-    private const int BackNavigationRightAction = 27;
+    private const int BackNavigationLeftAction = RewiredConsts.Action.SectionExit;
+    private const int BackNavigationRightAction = RewiredConsts.Action.SectionResume;
 
     [SerializeField]
     private SavedDayListPanelUIController _savedDayListPanelUIController;
@@ -47,19 +47,19 @@ public class BackPanelUIController : MonoBehaviour
         
         this.gameObject.SetActive(true);
 
-        InputControlsHelper.SetMapsEnabled(true, InputControlsHelper.ContextEnum.User_BackPanel);
+        InputControlsHelper.SetMapsEnabled(true, RewiredConsts.Category.IG_UIDefault);
         
         EventSystem.current.SetSelectedGameObject(this._savedDayListPanelUIController.SelectedSavedDayController.SelectableGameObject);
         
         if(resumable)
         {
-            InputControlsHelper.SetMapsEnabled(true, InputControlsHelper.ContextEnum.User_BackPanelResumable);
+            InputControlsHelper.SetMapsEnabled(true, RewiredConsts.Category.IG_UIBackResumable);
             int savedDayIndex = UserDataManager.GameSession_LastPlayedMapLastDayIndex + 1;
             this._savedDayListPanelUIController.ForceScrollToSelectedIndex(savedDayIndex);
         }
         else
         {
-            InputControlsHelper.SetMapsEnabled(true, InputControlsHelper.ContextEnum.User_BackPanelClosable);
+            InputControlsHelper.SetMapsEnabled(true, RewiredConsts.Category.IG_UIBackNotResumable);
             this._savedDayListPanelUIController.ForceScrollToPenultimate();
         }
 

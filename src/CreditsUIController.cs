@@ -48,7 +48,7 @@ public class CreditsUIController : MonoBehaviour
 	private IEnumerator Start()
 	{
 		ApplicationHelper.SetActiveScene(base.gameObject.scene);
-		InputControlsHelper.SetMapsEnabled(true, 1);
+		InputControlsHelper.SetMapsEnabled(true, RewiredConsts.Category.UI);
 		EventSystem.current.SetSelectedGameObject(this._firstSelectableGameObject);
 		string text = "v" + Application.version;
 		this._versionText.text = text;
@@ -73,7 +73,7 @@ public class CreditsUIController : MonoBehaviour
 
 	private void Update()
 	{
-		if (!this._hasQuit && InputControlsHelper.GetButtonDown(7))
+		if (!this._hasQuit && InputControlsHelper.GetButtonDown(RewiredConsts.Action.UICancel))
 		{
 			this.OnSkipButtonClick();
 		}

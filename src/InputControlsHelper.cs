@@ -56,21 +56,6 @@ public static class InputControlsHelper
         public const int Pause = RewiredConsts.Category.IG_PauseMenu;
     }
 
-    public static class ContextEnum
-    {
-        public const int User_BackPanel = RewiredConsts.Category.IG_UIDefault;
-        public const int User_BackPanelResumable = RewiredConsts.Category.IG_UIBackResumable;
-        public const int User_BackPanelClosable = RewiredConsts.Category.IG_UIBackNotResumable;
-    }
-
-    public static class GameplayMaps
-    {
-        public const int ClassicControls = RewiredConsts.Category.UI;
-    }
-
-    public const int MenuControllerId = RewiredConsts.Category.UI;
-    public const int StandaloneInputModuleId = RewiredConsts.Category.IG_UIManual;
-
     /// <summary>
     /// Call it in Awake of main script
     /// Sets init data

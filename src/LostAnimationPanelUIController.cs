@@ -306,7 +306,7 @@ public class LostAnimationPanelUIController : MonoBehaviour
 	public void SkipButtonDisplayed()
 	{
 		// Menu input returns with focus on Skip, so a controller can press it.
-		InputControlsHelper.SetMapsEnabled(true, InputControlsHelper.MenuControllerId);
+		InputControlsHelper.SetMapsEnabled(true, RewiredConsts.Category.UI);
 		EventSystem.current.SetSelectedGameObject(_skipButton.gameObject);
 	}
 }

@@ -94,8 +94,8 @@ public class ManualPanelUIController : MonoBehaviour
 		// Re-applying the current page resets the Continue button's visibility for the hint page.
 		SetSelectedPageIndex(_selectedPageIndex);
 
-		InputControlsHelper.SetMapsEnabled(true, InputControlsHelper.MenuControllerId);
-		InputControlsHelper.SetMapsEnabled(true, InputControlsHelper.StandaloneInputModuleId);
+		InputControlsHelper.SetMapsEnabled(true, RewiredConsts.Category.UI);
+		InputControlsHelper.SetMapsEnabled(true, RewiredConsts.Category.IG_UIManual);
 
 		if(_continueButton.gameObject.activeInHierarchy)
 		{

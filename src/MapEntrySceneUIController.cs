@@ -88,7 +88,7 @@ public class MapEntrySceneUIController : MonoBehaviour
 
         
         InputControlsHelper.SetAllMapsEnabled(false);
-        InputControlsHelper.SetMapsEnabled(true, InputControlsHelper.GameplayMaps.ClassicControls);
+        InputControlsHelper.SetMapsEnabled(true, RewiredConsts.Category.UI);
 
 
         bool hasSelectedFirstAvailableMapEntry = true;

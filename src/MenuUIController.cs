@@ -58,7 +58,7 @@ public class MenuUIController : MonoBehaviour
     _soundOffImage.gameObject.SetActive(PersistenceManager.SoundManager.IsSoundOn == false);
 
     // Fullscreen and quit are desktop-only. Hiding quit also changes the button reordering below
-    // and the UISwitch target in Update.
+    // and the UIToggleSection target in Update.
     if (SystemInfo.deviceType != DeviceType.Desktop)
     {
       _fullscreenButton.SetActive(false);
@@ -193,9 +193,9 @@ public class MenuUIController : MonoBehaviour
 
     _mapEntryListPanelUIController.ForceScrollToSelectedIndex(mapEntryIndexToSelect);
 
-    // Disables every input map, then enables only map 1, so only that map's actions are read here.
+    // Disables every input map, then enables only the UI maps, so only their actions are read here.
     InputControlsHelper.SetAllMapsEnabled(false);
-    InputControlsHelper.SetMapsEnabled(true, 1);
+    InputControlsHelper.SetMapsEnabled(true, RewiredConsts.Category.UI);
 
     EventSystem.current.SetSelectedGameObject(_mapEntryListPanelUIController.SelectedMapEntryController.SelectableGameObject);
 
@@ -209,9 +209,9 @@ public class MenuUIController : MonoBehaviour
 
   private void Update()
   {
-    // UISwitch toggles focus. From the map entry it goes to quit if quit is visible, else to the
+    // UIToggleSection toggles focus. From the map entry it goes to quit if quit is visible, else to the
     // left section; from anywhere else it returns to the map entry.
-    if (InputControlsHelper.GetButtonDown(RewiredAction.UISwitch))
+    if (InputControlsHelper.GetButtonDown(RewiredConsts.Action.UIToggleSection))
     {
       if (EventSystem.current.currentSelectedGameObject == _mapEntryListPanelUIController.SelectedMapEntryController.SelectableGameObject)
       {
@@ -229,16 +229,16 @@ public class MenuUIController : MonoBehaviour
         EventSystem.current.SetSelectedGameObject(_mapEntryListPanelUIController.SelectedMapEntryController.SelectableGameObject);
       }
     }
-    else if (InputControlsHelper.GetButtonDown(RewiredAction.UIBackToGame))
+    else if (InputControlsHelper.GetButtonDown(RewiredConsts.Action.UICancel))
     {
       EventSystem.current.SetSelectedGameObject(_mapEntryListPanelUIController.SelectedMapEntryController.SelectableGameObject);
     }
-    else if (InputControlsHelper.GetButtonDown(RewiredAction.WheelLeft) ||
-        InputControlsHelper.GetButtonDown(RewiredAction.WheelRight))
+    else if (InputControlsHelper.GetButtonDown(RewiredConsts.Action.UISectionLeft) ||
+        InputControlsHelper.GetButtonDown(RewiredConsts.Action.UISectionRight))
     {
       MoveSelectedToSectionLeft();
     }
-    else if (InputControlsHelper.GetButtonDown(RewiredAction.JoystickButton9))
+    else if (InputControlsHelper.GetButtonDown(RewiredConsts.Action.UIMenu))
     {
       if (EventSystem.current.currentSelectedGameObject == _mapEntryListPanelUIController.SelectedMapEntryController.SelectableGameObject)
       {

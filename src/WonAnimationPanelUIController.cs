@@ -335,7 +335,7 @@ public class WonAnimationPanelUIController : MonoBehaviour
 	public void ChoiceButtonsDisplayed()
 	{
 		// Menu input returns with focus on the first choice offered, so a controller can press it.
-		InputControlsHelper.SetMapsEnabled(true, InputControlsHelper.MenuControllerId);
+		InputControlsHelper.SetMapsEnabled(true, RewiredConsts.Category.UI);
 		foreach(Button button in new[] { _acceptButton, _replayButton, _continueButton, _skipButton })
 		{
 			if(button.gameObject.activeSelf)

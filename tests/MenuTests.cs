@@ -266,7 +266,7 @@ namespace Game.Tests {
         }
 
         [Fact]
-        public void UISwitchMovesTheFocusBetweenTheEntryAndTheLeftSection() {
+        public void UIToggleSectionMovesTheFocusBetweenTheEntryAndTheLeftSection() {
             using GameRun run = Menu();
             run.Do("press UIToggleSection");
             Assert.Equal("QuitButton", EventSystem.current.currentSelectedGameObject.name);
