@@ -1,12 +1,11 @@
 using UnityEngine;
 
-using DA = DG.DeAudio.DeAudioGroupId;
-using dotAccess = DG.DeAudio.DeAudioClipData;
+using DG.DeAudio;
 
 [System.Serializable]
 public class Sound
 {
-    public dotAccess Clip = new dotAccess(DA.FX, true);
+    public DeAudioClipData Clip = new DeAudioClipData(DeAudioGroupId.FX, true);
     public bool SingleInstance;
 
     [Range(0, 2)] public float PitchVariation;

@@ -1,6 +1,6 @@
 using System;
 
-public static class TimeSpanExtensionMEthods
+public static class TimeSpanExtensionMethods
 {
     /// <summary>
     /// Shows System.TimeSpan in format HH:MM:SS.fffs
