@@ -29,11 +29,11 @@ public class BuyShopDetailPopupUIController : MonoBehaviour, IInGameBrowserDetai
 	{
 		this._shopIcon.sprite = icon;
 		this._capacityTextField.text = capacity.ToString();
-		float num = (float)capacity / dismissTime;
-		float x = Mathf.Clamp(DataHelper.WalkerRateToPerSecGaugeValue(num), 0f, 1f);
+		float walkerRate = capacity / dismissTime;
+		float x = Mathf.Clamp(DataHelper.WalkerRateToPerSecGaugeValue(walkerRate), 0f, 1f);
 		this._capacityGaugeSprite.transform.localScale = new Vector3(x, 1f, 1f);
 		this._revenuePerWalkerTextField.text = revenuePerWalker.ToString();
-		x = Mathf.Clamp(DataHelper.RevenueRateToPerSecGaugeValue(num * (float)revenuePerWalker), 0f, 1f);
+		x = Mathf.Clamp(DataHelper.RevenueRateToPerSecGaugeValue(walkerRate * revenuePerWalker), 0f, 1f);
 		this._revenueGaugeSprite.transform.localScale = new Vector3(x, 1f, 1f);
 		this._dismissTimeTextField.text = dismissTime.ToString();
 	}

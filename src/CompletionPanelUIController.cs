@@ -105,8 +105,7 @@ public class CompletionPanelUIController : MonoBehaviour
 
 	public void SetDaySpeed(int daySpeed)
 	{
-		DaySpeedEnum daySpeedEnum = (DaySpeedEnum)daySpeed;
-		switch (daySpeedEnum)
+		switch ((DaySpeedEnum)daySpeed)
 		{
 		case DaySpeedEnum.Normal:
 			this._playButtonAnimator.Play("PlayButtonDay");
@@ -123,10 +122,10 @@ public class CompletionPanelUIController : MonoBehaviour
 	public void UpdateCompletion(float percent)
 	{
 		percent = Mathf.Clamp(percent, 0f, 1f);
-		int num = Mathf.FloorToInt(percent * 100f);
-		if (num != this._lastCompletionPercent)
+		int completionPercent = Mathf.FloorToInt(percent * 100f);
+		if (completionPercent != this._lastCompletionPercent)
 		{
-			this._lastCompletionPercent = num;
+			this._lastCompletionPercent = completionPercent;
 			this._percentTextField.text = _lastCompletionPercent.ToString();
 			this._gaugeImage.CustomMaterial.SetFloat("_Percent", percent);
 		}

@@ -50,8 +50,7 @@ public class CreditsUIController : MonoBehaviour
 		ApplicationHelper.SetActiveScene(base.gameObject.scene);
 		InputControlsHelper.SetMapsEnabled(true, RewiredConsts.Category.UI);
 		EventSystem.current.SetSelectedGameObject(this._firstSelectableGameObject);
-		string text = "v" + Application.version;
-		this._versionText.text = text;
+		this._versionText.text = "v" + Application.version;
 		yield return new WaitForSeconds(this._durationBeforePanel2);
 		this._canvasGroupPanel1.DOFade(0f, 0.5f);
 		this._canvasGroupPanel2.DOFade(1f, 0.5f);

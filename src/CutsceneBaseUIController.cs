@@ -16,10 +16,9 @@ public class CutsceneBaseUIController : MonoBehaviour
 				{
 					continue;
 				}
-				AudioSource[] array = components;
-				for (int j = 0; j < array.Length; j++)
+				for (int j = 0; j < components.Length; j++)
 				{
-					array[j].mute = true;
+					components[j].mute = true;
 				}
 			}
 		}

@@ -266,7 +266,7 @@ public class InGameNavigationController : MonoBehaviour, IDeselectHandler, IMove
             }
             
             // Find distance in orthogonal view
-            Vector3 destDirection = ((Vector3)selectable.Position).ToVector2() - _currentElementSelected.Position;
+            Vector3 destDirection = selectable.Position - _currentElementSelected.Position;
             
             // If element found is on dir (of input)
             float angle = Vector3.Dot(dir, destDirection);

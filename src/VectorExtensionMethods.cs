@@ -16,9 +16,4 @@ public static class VectorExtensionMethods
     {
         return new Vector3(v.x, v.y, 0f);
     }
-
-    public static Vector2 ToVector2(this Vector3 v)
-    {
-        return new Vector2(v.x, v.y);
-    }
 }

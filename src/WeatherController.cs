@@ -149,8 +149,7 @@ public class WeatherController : MonoBehaviour
 
             for (var i = 0; i < destroyPreviousYieldInstructions.Length; i++)
             {
-                var yieldInstruction = destroyPreviousYieldInstructions[i];
-                yield return yieldInstruction;
+                yield return destroyPreviousYieldInstructions[i];
             }
         }
     }
