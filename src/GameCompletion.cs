@@ -46,8 +46,8 @@ public class MapCompletion
         _bests = new List<BestPerDay>();
         if (pastSavedMapDays != null && pastSavedMapDays.Count > 0)
         {
-            int csolidx = pastSavedMapDays.Count - 1;
-            while (_bests.Count < csolidx)
+            int lastDayIndex = pastSavedMapDays.Count - 1;
+            while (_bests.Count < lastDayIndex)
             {
                 _bests.Add(null);
             }
@@ -277,9 +277,9 @@ public class MapEntryCompletion
     {
         string str = "";
         str += "\t<b>MapCompletions ={</b>";
-        foreach (var bpd in MapCompletions)
+        foreach (var mapCompletion in MapCompletions)
         {
-            str += bpd + "\n";
+            str += mapCompletion + "\n";
         }
         str += "<b>}</b>";
         return str;
@@ -349,9 +349,9 @@ public class GameCompletion
     {
         string str = "";
         str += "\t<b>MapEntryCompletions ={</b>";
-        foreach (var bpd in MapEntryCompletions)
+        foreach (var mapEntryCompletion in MapEntryCompletions)
         {
-            str += bpd + "\n";
+            str += mapEntryCompletion + "\n";
         }
         str += "<b>}</b>";
         return str;

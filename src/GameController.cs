@@ -37,7 +37,7 @@ public class GameController : MonoBehaviour
 
     // Map state:
     MapStateEnum _mapState;
-    float START_DAY_TIMESTAMP = 0;
+    float _dayElapsedTime = 0;
 
     // References:
     GameUIController _gameUI;
@@ -252,18 +252,18 @@ public class GameController : MonoBehaviour
     {
         if (_mapState == MapStateEnum.AtDay && !_gameUI.GameIsPaused)
         {
-            START_DAY_TIMESTAMP += Time.fixedDeltaTime;
-            int currentTimeStamp = DateTimeHelper.FixedToIntTimeStampConverter(START_DAY_TIMESTAMP);
+            _dayElapsedTime += Time.fixedDeltaTime;
+            int currentTimeStamp = DateTimeHelper.FixedToIntTimeStampConverter(_dayElapsedTime);
 
             // shops
             foreach (ShopController shop in Shops)
             {
                 if (shop.IsOpen)
                 {
-                    int deptPart;
-                    int earnedMoney = shop.DismissAndChargeWalkers(currentTimeStamp, out deptPart);
+                    int debtPart;
+                    int earnedMoney = shop.DismissAndChargeWalkers(currentTimeStamp, out debtPart);
 
-                    EarnOrLoseMoney(earnedMoney, deptPart);
+                    EarnOrLoseMoney(earnedMoney, debtPart);
                 }
             }
 
@@ -273,12 +273,12 @@ public class GameController : MonoBehaviour
                 if (WalkerPool.Current.Walkers[i].IsInUse)
                 {
                     // Loan
-                    int deptPart;
-                    int recoveredLoan = WalkerPool.Current.Walkers[i].PayDueLoan(currentTimeStamp, out deptPart);
+                    int debtPart;
+                    int recoveredLoan = WalkerPool.Current.Walkers[i].PayDueLoan(currentTimeStamp, out debtPart);
 
                     _dailyData_AmountRecoveredLoan += recoveredLoan;
 
-                    EarnOrLoseMoney(recoveredLoan, deptPart);
+                    EarnOrLoseMoney(recoveredLoan, debtPart);
 
                     // Walking
                     WalkerPool.Current.Walkers[i].MoveAlong(currentTimeStamp);
@@ -339,8 +339,8 @@ public class GameController : MonoBehaviour
 
         _dailyData_AmountRecoveredLoan = 0;
 
-        START_DAY_TIMESTAMP = 0;
-        int currentTimeStamp = DateTimeHelper.FixedToIntTimeStampConverter(START_DAY_TIMESTAMP);
+        _dayElapsedTime = 0;
+        int currentTimeStamp = DateTimeHelper.FixedToIntTimeStampConverter(_dayElapsedTime);
 
 
         if (WalkerEmitters != null)
@@ -375,7 +375,7 @@ public class GameController : MonoBehaviour
 
             int amountEarned = Shops.Sum(e => e.DailyData_AmountCharged);
             int amountDelayed = Shops.Sum(e => e.DailyData_AmountDelayedByLoan);
-            int amountBilled = _dailyData_AmountRecoveredLoan - amountDelayed;
+            int dailyLoanProfit = _dailyData_AmountRecoveredLoan - amountDelayed;
 
             int amountMade = amountEarned + _dailyData_AmountRecoveredLoan;
 
@@ -383,7 +383,7 @@ public class GameController : MonoBehaviour
                 UserDataManager.GetMapBestTotalMoneyAtIndex(MapEntryConfig.ID, MapConfig.MapID, _currentDayIndex);
 
             _gameUI.OnGameControllerEndingDay(_currentDayIndex, _currentTotalMoney, amountMade,
-                previouslyLastDayBestTotalMoney, amountBilled);
+                previouslyLastDayBestTotalMoney, dailyLoanProfit);
 
             UserDataManager.UpdateSavedGame(MapEntryConfig.ID, MapConfig.MapID, GetPastDay(),
                 false); // isEndOfGame = false because this is not the last day of the map.
@@ -453,13 +453,13 @@ public class GameController : MonoBehaviour
             _currentNbFreeShop, mapShops, mapInfluencers);
     }
 
-    private void EarnOrLoseMoney(int amount, int deptPart)
+    private void EarnOrLoseMoney(int amount, int debtPart)
     {
         if (amount != 0)
         {
             _currentMoney += amount;
             _currentTotalMoney += amount;
-            _currentTotalDebt += deptPart;
+            _currentTotalDebt += debtPart;
 
             _gameUI.OnGameControllerUpdateTotalMoneyAmount(
                 _currentMoney,

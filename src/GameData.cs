@@ -182,14 +182,14 @@ public class GameData
 
     public bool HasJustSeenNewMapOfTheMoment()
     {
-        bool somethindone = false;
+        bool somethingdone = false;
         if (ShouldNotifyNewMapOfTheMoment)
         {
             ShouldNotifyNewMapOfTheMoment = false;
-            somethindone = true;
+            somethingdone = true;
             _hasLocallyUncommitedChanges = true;
         }
-        return somethindone;
+        return somethingdone;
     }
 
     public override string ToString()

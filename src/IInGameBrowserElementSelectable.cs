@@ -4,9 +4,9 @@ public class IInGameElementSelectableEventArgs : EventArgs
 {
     public IInGameElementSelectable Value;
 
-    public IInGameElementSelectableEventArgs(IInGameElementSelectable i)
+    public IInGameElementSelectableEventArgs(IInGameElementSelectable selectable)
     {
-        Value = i;
+        Value = selectable;
     }
 }
 

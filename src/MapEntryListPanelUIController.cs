@@ -100,11 +100,11 @@ public class MapEntryListPanelUIController : MonoBehaviour
 
 		// Inverse of the index mapping: index 3 of 10 entries gives 3 / 6 = 0.5. OutBack
 		// overshoots slightly before settling.
-		var anchoredPos = (float)_currentSelectedIndex / (float)(_mapEntryItems.Length - 4);
+		var normalizedPosition = (float)_currentSelectedIndex / (float)(_mapEntryItems.Length - 4);
 
 		DOTween.To(() => _scrollRect.horizontalNormalizedPosition,
 				x => _scrollRect.horizontalNormalizedPosition = x,
-				anchoredPos,
+				normalizedPosition,
 				0.5f
 		).SetEase(Ease.OutBack);
 	}

@@ -91,7 +91,7 @@ public class MapEntrySceneUIController : MonoBehaviour
         InputControlsHelper.SetMapsEnabled(true, RewiredConsts.Category.UI);
 
 
-        bool hasSelectedFirstAvailableMapEntry = true;
+        bool previousMapHasAlreadyBeenFinished = true;
 
         //Entry Maps
         for (var i = 0; i < _milestonedEntryMaps.Count; i++)
@@ -99,12 +99,12 @@ public class MapEntrySceneUIController : MonoBehaviour
             if (i < MapEntryConfig.MilestonedMaps.Count)
             {
                 var mapConfig = MapEntryConfig.MilestonedMaps[i];
-                _milestonedEntryMaps[i].UpdateValues(hasSelectedFirstAvailableMapEntry, MapEntryConfig.ID, mapConfig);
+                _milestonedEntryMaps[i].UpdateValues(previousMapHasAlreadyBeenFinished, MapEntryConfig.ID, mapConfig);
 
-                if (hasSelectedFirstAvailableMapEntry && !_milestonedEntryMaps[i].MapHasAlreadyBeenFinished)
+                if (previousMapHasAlreadyBeenFinished && !_milestonedEntryMaps[i].MapHasAlreadyBeenFinished)
                 {
                     EventSystem.current.SetSelectedGameObject(_milestonedEntryMaps[i].SelectableGameObject);
-                    hasSelectedFirstAvailableMapEntry = false;
+                    previousMapHasAlreadyBeenFinished = false;
                 }
             }
             else

@@ -146,7 +146,7 @@ public class MapUICanvasController : MonoBehaviour
 
     #region Methods
 
-    private bool _hasAlreadyModeToSafeArea = false;
+    private bool _hasAlreadyMovedToSafeArea = false;
     private float _originalCompletionPosX;
     private float _originalBackButtonPosX;
     private float _originalManualButtonPosX;
@@ -155,14 +155,14 @@ public class MapUICanvasController : MonoBehaviour
 
     public void MoveIntoSafeArea()
     {
-        if (!_hasAlreadyModeToSafeArea)
+        if (!_hasAlreadyMovedToSafeArea)
         {
             _originalCompletionPosX = CompletionPanelUIController.gameObject.transform.position.x;
             _originalBackButtonPosX = BackButton.gameObject.transform.position.x;
             _originalManualButtonPosX = ManualButton.gameObject.transform.position.x;
             _originalMoneyPanelPosX = MoneyPanelUIController.gameObject.transform.position.x;
             _originalFreeShopPanelPosX = FreeShopPanelUIController.gameObject.transform.position.x;
-            _hasAlreadyModeToSafeArea = true;
+            _hasAlreadyMovedToSafeArea = true;
         }
 
         float offsetX = Screen.safeArea.x;

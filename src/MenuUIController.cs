@@ -49,7 +49,7 @@ public class MenuUIController : MonoBehaviour
   /// Lets MoveIntoSafeArea capture the panel width only once. Later calls add the inset to that
   /// same base width instead of to an already widened one.
   /// </summary>
-  bool _hasAlreadyModeToSafeArea;
+  bool _hasAlreadyMovedToSafeArea;
   float _originalButtonPanelWidth;
 
   private void Awake()
@@ -133,10 +133,10 @@ public class MenuUIController : MonoBehaviour
   /// </summary>
   public void MoveIntoSafeArea()
   {
-    if (!_hasAlreadyModeToSafeArea)
+    if (!_hasAlreadyMovedToSafeArea)
     {
       _originalButtonPanelWidth = _buttonPanelTransform.sizeDelta.x;
-      _hasAlreadyModeToSafeArea = true;
+      _hasAlreadyMovedToSafeArea = true;
     }
 
     float safeX = Screen.safeArea.x;
@@ -314,12 +314,12 @@ public class MenuUIController : MonoBehaviour
   {
     if (_listenToUserInput == true)
     {
-      bool playablePanelWasNewButWasMissingNews;
-      MapEntryConfigSO mapEntryToPlay = _mapEntryListPanelUIController.GetPlayableMapEntry(out playablePanelWasNewButWasMissingNews);
+      bool isSelectedMapEntryLocked;
+      MapEntryConfigSO mapEntryToPlay = _mapEntryListPanelUIController.GetPlayableMapEntry(out isSelectedMapEntryLocked);
       if (mapEntryToPlay != null)
       {
-        // An entry flagged as new but missing its news is refused, like a missing entry.
-        if (playablePanelWasNewButWasMissingNews == false)
+        // A locked entry is refused, like a missing entry.
+        if (isSelectedMapEntryLocked == false)
         {
           _listenToUserInput = false;
           UserDataManager.UpdateIsTransitioningToMapEntrySceneFromMotMMenu(false);

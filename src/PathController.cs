@@ -49,17 +49,17 @@ public class PathController : MonoBehaviour
         /* If we don't ignore the entry point, figure out the closest entry point on the trajectory if it's not closed */
         if (!ignoreEntryPoint)
         {
-            foreach (LinkPathEntryPoint entryPointController in EntryPointLinks)
+            foreach (LinkPathEntryPoint entryPointLink in EntryPointLinks)
             {
-                if (entryPointController.SegmentIndex == segmentIndex
-                    && entryPointController.Distance > startingDistance
-                    && entryPointController.Distance <= targetedDistance
-                    && entryPointController.EntryPointController.Shop.IsOpen)
+                if (entryPointLink.SegmentIndex == segmentIndex
+                    && entryPointLink.Distance > startingDistance
+                    && entryPointLink.Distance <= targetedDistance
+                    && entryPointLink.EntryPointController.Shop.IsOpen)
                 {
                     if (closestEntryPoint == null ||
-                        entryPointController.Distance < closestEntryPoint.Distance)
+                        entryPointLink.Distance < closestEntryPoint.Distance)
                     {
-                        closestEntryPoint = entryPointController;
+                        closestEntryPoint = entryPointLink;
                     }
                 }
             }
@@ -77,13 +77,13 @@ public class PathController : MonoBehaviour
 
         orderedInfluencerPlaceHolders = new List<LinkPathInfluencerPlaceHolder>();
         targetedDistance = startingDistance + distance;
-        foreach (LinkPathInfluencerPlaceHolder influencerController in InfluencerLinks)
+        foreach (LinkPathInfluencerPlaceHolder influencerLink in InfluencerLinks)
         {
-            if (influencerController.SegmentIndex == segmentIndex
-                && influencerController.Distance > startingDistance
-                && influencerController.Distance <= targetedDistance)
+            if (influencerLink.SegmentIndex == segmentIndex
+                && influencerLink.Distance > startingDistance
+                && influencerLink.Distance <= targetedDistance)
             {
-                orderedInfluencerPlaceHolders.Add(influencerController);
+                orderedInfluencerPlaceHolders.Add(influencerLink);
             }
         }
 

@@ -81,16 +81,16 @@ public class SelectedSavedDayPanelUIController : MonoBehaviour
         }
         else
         {
-            var mapModel = UserDataManager.GetLastPlayedMapDayAtIndex(savedDayIndex - 1);
+            var mapDay = UserDataManager.GetLastPlayedMapDayAtIndex(savedDayIndex - 1);
 
-            _dayNumberText.text = (mapModel.DayIndex + 1).ToString(); // Day are 0 indexed
-            _currentMoneyText.text = DataHelper.FormatMoney(mapModel.CurrentMoney);
-            _currentTotalMoneyText.text = DataHelper.FormatMoney(mapModel.CurrentTotalMoney);
+            _dayNumberText.text = (mapDay.DayIndex + 1).ToString(); // Day are 0 indexed
+            _currentMoneyText.text = DataHelper.FormatMoney(mapDay.CurrentMoney);
+            _currentTotalMoneyText.text = DataHelper.FormatMoney(mapDay.CurrentTotalMoney);
             if (_totalMoneyGoal > 0)
             {
                 // Not clamped. A total of 2500 against a goal of 10000 gives a gauge of 0.25 and
                 // text of 25.
-                var percent = (float)mapModel.CurrentTotalMoney / (float)_totalMoneyGoal;
+                var percent = (float)mapDay.CurrentTotalMoney / (float)_totalMoneyGoal;
 
                 _gaugeImage.CustomMaterial.SetFloat("_Percent", percent);
                 var targetPercentValue = Mathf.FloorToInt(percent * 100f);

@@ -19,7 +19,7 @@ public class SentenceLibrarySO : ScriptableObject
     private List<LocalizedTranslationKey> _lightSentenceKeys;
 
     private int _winningSentenceIndex = -1;
-    private int _wincontinuingSentenceIndex = -1;
+    private int _winContinuingSentenceIndex = -1;
     private int _losingSentenceIndex = -1;
     private int _lightSentenceIndex = -1;
 
@@ -41,16 +41,16 @@ public class SentenceLibrarySO : ScriptableObject
 
     public WinContinuingSentenceSO GetCurrentWinContinuingSentence()
     {
-        if (_wincontinuingSentenceIndex == -1)
+        if (_winContinuingSentenceIndex == -1)
         {
-            _wincontinuingSentenceIndex = UnityEngine.Random.Range(0, _winContinuingSentences.Count);
+            _winContinuingSentenceIndex = UnityEngine.Random.Range(0, _winContinuingSentences.Count);
         }
-        _wincontinuingSentenceIndex = Mathf.Clamp(_wincontinuingSentenceIndex, 0, _winContinuingSentences.Count);
-        WinContinuingSentenceSO sentence = _winContinuingSentences[_wincontinuingSentenceIndex];
-        _wincontinuingSentenceIndex++;
-        if (_wincontinuingSentenceIndex >= _winContinuingSentences.Count)
+        _winContinuingSentenceIndex = Mathf.Clamp(_winContinuingSentenceIndex, 0, _winContinuingSentences.Count);
+        WinContinuingSentenceSO sentence = _winContinuingSentences[_winContinuingSentenceIndex];
+        _winContinuingSentenceIndex++;
+        if (_winContinuingSentenceIndex >= _winContinuingSentences.Count)
         {
-            _wincontinuingSentenceIndex = 0;
+            _winContinuingSentenceIndex = 0;
         }
         return sentence;
     }

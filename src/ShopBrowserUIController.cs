@@ -188,10 +188,10 @@ public class ShopBrowserUIController : MonoBehaviour, IInGameSelectableBrowser
         }
         else // reach max
         {
-			Sprite iconL = null;
+			Sprite levelIcon = null;
             _upgradePopup.RefreshViewAtMax(
-				ScriptableObjectsManager.SpriteLibrary.GetShopAndLevelIcon(_shopConfigs[_managingIndex].ShopType, _managingLevelIndex, out iconL),
-				iconL,
+				ScriptableObjectsManager.SpriteLibrary.GetShopAndLevelIcon(_shopConfigs[_managingIndex].ShopType, _managingLevelIndex, out levelIcon),
+				levelIcon,
 				_shopConfigs[_managingIndex].CumulatedNumberOfWindowsUntilIndex(_managingLevelIndex),
                 _shopConfigs[_managingIndex].ShopLevelConfigs[_managingLevelIndex].RevenuePerWalker,
                 _shopConfigs[_managingIndex].ShopLevelConfigs[_managingLevelIndex].DismissTime);

@@ -70,7 +70,7 @@ public class TutorialController : MonoBehaviour, ITutorialController
     private bool _hasStartedFirstDay = false;
     private bool _hasAccelerated = false;
 
-    private bool _hasAlreadyModeToSafeArea = false;
+    private bool _hasAlreadyMovedToSafeArea = false;
     private float _originalDaysLeftIndicatorPosX = 0f;
     private float _originalDaysLeftTextPosX = 0f;
     private float _originalAvailableMoneyIndicatorPosX = 0f;
@@ -88,7 +88,7 @@ public class TutorialController : MonoBehaviour, ITutorialController
 
     public void MoveIntoSafeArea()
     {
-        if (_hasAlreadyModeToSafeArea == false)
+        if (_hasAlreadyMovedToSafeArea == false)
         {
             _originalDaysLeftIndicatorPosX = _daysLeftIndicatorImage.gameObject.transform.position.x;
             _originalDaysLeftTextPosX = _daysLeftText.gameObject.transform.position.x;
@@ -96,7 +96,7 @@ public class TutorialController : MonoBehaviour, ITutorialController
             _originalAvailableMoneyTextPosX = _availableMoneyText.gameObject.transform.position.x;
             _originalProfitTextPosX = _profitsText.gameObject.transform.position.x;
 
-            _hasAlreadyModeToSafeArea = true;
+            _hasAlreadyMovedToSafeArea = true;
         }
 
         // Left

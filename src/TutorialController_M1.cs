@@ -64,7 +64,7 @@ public class TutorialController_M1 : MonoBehaviour, ITutorialController
     [SerializeField]
     private float _durationPerChar = 0.05f;
 
-    private bool _hasAlreadyModeToSafeArea;
+    private bool _hasAlreadyMovedToSafeArea;
 
     private float _originalDaysLeftIndicatorPosX;
 
@@ -83,14 +83,14 @@ public class TutorialController_M1 : MonoBehaviour, ITutorialController
 
     public void MoveIntoSafeArea()
     {
-        if (!_hasAlreadyModeToSafeArea)
+        if (!_hasAlreadyMovedToSafeArea)
         {
             _originalDaysLeftIndicatorPosX = _daysLeftIndicatorImage.gameObject.transform.position.x;
             _originalDaysLeftTextPosX = _daysLeftText.gameObject.transform.position.x;
             _originalAvailableMoneyIndicatorPosX = _availableMoneyIndicatorImage.gameObject.transform.position.x;
             _originalAvailableMoneyTextPosX = _availableMoneyText.gameObject.transform.position.x;
             _originalProfitTextPosX = _profitsText.gameObject.transform.position.x;
-            _hasAlreadyModeToSafeArea = true;
+            _hasAlreadyMovedToSafeArea = true;
         }
 
         float left = Screen.safeArea.x;
@@ -146,11 +146,11 @@ public class TutorialController_M1 : MonoBehaviour, ITutorialController
 
             delay += 4.4f;
             _entranceFrequencyText.GetComponent<Localize>().OnLocalize(true);
-            int entrancefrequenceTextLength = _entranceFrequencyText.text.Length;
+            int entranceFrequencyTextLength = _entranceFrequencyText.text.Length;
             float durationMaxTextEntrance = 1.6f;
             _entranceFrequencyText.gameObject.SetActive(true);
             _entranceFrequencyText
-                .DOMaxVisibleCharacters(entrancefrequenceTextLength, Mathf.Min(entrancefrequenceTextLength * 1f, durationMaxTextEntrance))
+                .DOMaxVisibleCharacters(entranceFrequencyTextLength, Mathf.Min(entranceFrequencyTextLength * 1f, durationMaxTextEntrance))
                 .SetDelay(delay)
                 .OnComplete(() => {
 

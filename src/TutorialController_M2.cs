@@ -61,7 +61,7 @@ public class TutorialController_M2 : MonoBehaviour, ITutorialController {
    }
 
    /* SAFE AREA EVENTS */
-   private bool _hasAlreadyModeToSafeArea;
+   private bool _hasAlreadyMovedToSafeArea;
 
    private float _originalDaysLeftIndicatorPosX;
    private float _originalDaysLeftTextPosX;
@@ -72,7 +72,7 @@ public class TutorialController_M2 : MonoBehaviour, ITutorialController {
    private float _originalProfitTextPosX;
 
    public void MoveIntoSafeArea(){
-      if (!_hasAlreadyModeToSafeArea){
+      if (!_hasAlreadyMovedToSafeArea){
          _originalDaysLeftIndicatorPosX = _daysLeftIndicatorImage.gameObject.transform.position.x;
          _originalDaysLeftTextPosX = _daysLeftText.gameObject.transform.position.x;
 
@@ -81,19 +81,19 @@ public class TutorialController_M2 : MonoBehaviour, ITutorialController {
 
          _originalProfitTextPosX = _profitsText.gameObject.transform.position.x;
 
-         _hasAlreadyModeToSafeArea = true;
+         _hasAlreadyMovedToSafeArea = true;
       }
 
-      float negativeOfXMin = Screen.safeArea.x;
-      _daysLeftIndicatorImage.gameObject.transform.DOMoveX(_originalDaysLeftIndicatorPosX + negativeOfXMin, 0f);
-      _daysLeftText.gameObject.transform.DOMoveX(_originalDaysLeftTextPosX + negativeOfXMin, 0f);
+      float left = Screen.safeArea.x;
+      _daysLeftIndicatorImage.gameObject.transform.DOMoveX(_originalDaysLeftIndicatorPosX + left, 0f);
+      _daysLeftText.gameObject.transform.DOMoveX(_originalDaysLeftTextPosX + left, 0f);
 
-      float negativeOfXMax = Screen.safeArea.xMax - Screen.width;
-      if (negativeOfXMax < -10f){
-         _availableMoneyIndicatorImage.gameObject.transform.DOMoveX(_originalAvailableMoneyIndicatorPosX + negativeOfXMax, 0f);
-         _availableMoneyText.gameObject.transform.DOMoveX(_originalAvailableMoneyTextPosX + negativeOfXMax, 0f);
+      float right = Screen.safeArea.xMax - Screen.width;
+      if (right < -10f){
+         _availableMoneyIndicatorImage.gameObject.transform.DOMoveX(_originalAvailableMoneyIndicatorPosX + right, 0f);
+         _availableMoneyText.gameObject.transform.DOMoveX(_originalAvailableMoneyTextPosX + right, 0f);
 
-         _profitsText.gameObject.transform.DOMoveX(_originalProfitTextPosX + negativeOfXMax, 0f);
+         _profitsText.gameObject.transform.DOMoveX(_originalProfitTextPosX + right, 0f);
       }
    }
 
@@ -145,9 +145,9 @@ public class TutorialController_M2 : MonoBehaviour, ITutorialController {
 
          _predecessorText.GetComponent<Localize>().OnLocalize();
          int totalLen = _predecessorText.text.Length;
-         float calculatedDuration = 4f;
+         float maxDuration = 4f;
          _predecessorText.gameObject.SetActive(true);
-         _predecessorText.DOMaxVisibleCharacters(totalLen, Mathf.Min(totalLen * _durationPerChar, calculatedDuration)).SetDelay(delay);
+         _predecessorText.DOMaxVisibleCharacters(totalLen, Mathf.Min(totalLen * _durationPerChar, maxDuration)).SetDelay(delay);
 
          _predecessorText.DOFade(0f, INTRO_FADE_OUT_DURATION).SetEase(Ease.OutSine).SetDelay(delay + additionalStayDelay);
 
@@ -158,9 +158,9 @@ public class TutorialController_M2 : MonoBehaviour, ITutorialController {
 
          _followThisRuleText.GetComponent<Localize>().OnLocalize();
          totalLen = _followThisRuleText.text.Length;
-         calculatedDuration = 3f;
+         maxDuration = 3f;
          _followThisRuleText.gameObject.SetActive(true);
-         _followThisRuleText.DOMaxVisibleCharacters(totalLen, Mathf.Min(totalLen * _durationPerChar, calculatedDuration)).SetDelay(delay);
+         _followThisRuleText.DOMaxVisibleCharacters(totalLen, Mathf.Min(totalLen * _durationPerChar, maxDuration)).SetDelay(delay);
 
          _followThisRuleText.DOFade(0f, INTRO_FADE_OUT_DURATION).SetEase(Ease.OutSine).SetDelay(delay + additionalStayDelay).OnComplete(() => {
             _allowShopEditing = true;
@@ -244,9 +244,9 @@ public class TutorialController_M2 : MonoBehaviour, ITutorialController {
       // Always need to localize
       _capacityMatchFlowText.GetComponent<Localize>().OnLocalize();
       int totalLen = _capacityMatchFlowText.text.Length;
-      float calculatedDuration = 3.2f;
+      float maxDuration = 3.2f;
       _capacityMatchFlowText.gameObject.SetActive(true);
-      _capacityMatchFlowText.DOMaxVisibleCharacters(totalLen, Mathf.Min(totalLen * _durationPerChar, calculatedDuration)).SetDelay(delay);
+      _capacityMatchFlowText.DOMaxVisibleCharacters(totalLen, Mathf.Min(totalLen * _durationPerChar, maxDuration)).SetDelay(delay);
    }
 
    private void KillAnyCapacityMatchFlowTutorialAnimation(){

@@ -61,9 +61,9 @@ public class TutorialController_ROAD : MonoBehaviour, ITutorialController {
 
          _dupesBuyAnythingText.GetComponent<Localize>().OnLocalize();
          int totalLen = _dupesBuyAnythingText.text.Length;
-         float calculatedDuration = 2.4f;
+         float maxDuration = 2.4f;
          _dupesBuyAnythingText.gameObject.SetActive(true);
-         _dupesBuyAnythingText.DOMaxVisibleCharacters(totalLen, Mathf.Min(totalLen * _durationPerChar, calculatedDuration)).SetDelay(delay);
+         _dupesBuyAnythingText.DOMaxVisibleCharacters(totalLen, Mathf.Min(totalLen * _durationPerChar, maxDuration)).SetDelay(delay);
 
          _dupesBuyAnythingText.DOFade(0f, 1f).SetEase(Ease.OutSine).SetDelay(delay + additionalStayDelay).OnComplete(() => {
             _allowShopEditing = true;
@@ -81,9 +81,9 @@ public class TutorialController_ROAD : MonoBehaviour, ITutorialController {
 
          _howeverText.GetComponent<Localize>().OnLocalize();
          totalLen = _howeverText.text.Length;
-         calculatedDuration = 1.2f;
+         maxDuration = 1.2f;
          _howeverText.gameObject.SetActive(true);
-         _howeverText.DOMaxVisibleCharacters(totalLen, Mathf.Min(totalLen * _durationPerChar, calculatedDuration)).SetDelay(delay);
+         _howeverText.DOMaxVisibleCharacters(totalLen, Mathf.Min(totalLen * _durationPerChar, maxDuration)).SetDelay(delay);
 
          _howeverText.DOFade(0f, 1f).SetEase(Ease.OutSine).SetDelay(delay + additionalStayDelay);
 
@@ -95,9 +95,9 @@ public class TutorialController_ROAD : MonoBehaviour, ITutorialController {
 
          _keepThingsVariedText.GetComponent<Localize>().OnLocalize();
          totalLen = _keepThingsVariedText.text.Length;
-         calculatedDuration = 1.4f;
+         maxDuration = 1.4f;
          _keepThingsVariedText.gameObject.SetActive(true);
-         _keepThingsVariedText.DOMaxVisibleCharacters(totalLen, Mathf.Min(totalLen * _durationPerChar, calculatedDuration)).SetDelay(delay);
+         _keepThingsVariedText.DOMaxVisibleCharacters(totalLen, Mathf.Min(totalLen * _durationPerChar, maxDuration)).SetDelay(delay);
 
          _keepThingsVariedText.DOFade(0f, 1f).SetEase(Ease.OutSine).SetDelay(delay + additionalStayDelay);
       }

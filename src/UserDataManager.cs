@@ -425,8 +425,8 @@ public static class UserDataManager
         var mapEntry = ScriptableObjectsManager.MapEntryConfigLibrary.GetMapEntryConfigAtIndex(entryIndex);
         if (mapEntry != null)
         {
-            MapEntryCompletion _mapEntryCompletions = GameCompletion.MapEntryCompletions.SingleOrDefault(e => e.EntryID == mapEntry.ID);
-            if (_mapEntryCompletions != null && _mapEntryCompletions.MapCompletions.Count > 0)
+            MapEntryCompletion _mapEntryCompletion = GameCompletion.MapEntryCompletions.SingleOrDefault(e => e.EntryID == mapEntry.ID);
+            if (_mapEntryCompletion != null && _mapEntryCompletion.MapCompletions.Count > 0)
             {
                 return true;
             }

@@ -48,7 +48,7 @@ public class WalkerController : MonoBehaviour
 
 	private Animator _animator;
 
-	private const float _LoanTime = 1;
+	private const float LOAN_TIME = 1;
 
 	/// <summary>
 	/// The sales price is rounded up: 100 becomes 95, and 7 stays 7 because 6.65 rounds up.
@@ -403,7 +403,7 @@ public class WalkerController : MonoBehaviour
 
 	/// <summary>
 	/// Charges one installment, capped at what remains, and only while walking. If nothing can be
-	/// charged, the loan is dropped. Otherwise the next installment falls due _LoanTime later.
+	/// charged, the loan is dropped. Otherwise the next installment falls due LOAN_TIME later.
 	/// Returns the amount taken.
 	/// </summary>
 	public int PayDueLoan(int timeStamp, out int debtPart)
@@ -426,7 +426,7 @@ public class WalkerController : MonoBehaviour
 				if (_remainingLoanAmount <= 0) {
 					ResetLoan ();
 				} else {
-					_nextLoanDueIntTimeStamp = timeStamp + DateTimeHelper.FixedToIntTimeStampConverter (_LoanTime);
+					_nextLoanDueIntTimeStamp = timeStamp + DateTimeHelper.FixedToIntTimeStampConverter (LOAN_TIME);
 				}
 			}
 
@@ -445,7 +445,7 @@ public class WalkerController : MonoBehaviour
 		int loanAmount = amount * 2;
 		_remainingLoanAmount += loanAmount;
 		_loanPaymentAmount = _remainingLoanAmount / 12;
-		_nextLoanDueIntTimeStamp = timeStamp + DateTimeHelper.FixedToIntTimeStampConverter(_LoanTime);
+		_nextLoanDueIntTimeStamp = timeStamp + DateTimeHelper.FixedToIntTimeStampConverter(LOAN_TIME);
 	}
 
 	/// <summary>
